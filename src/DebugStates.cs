@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DebugStates : MonoBehaviour {
+
+	void Update () {
+	}
+}

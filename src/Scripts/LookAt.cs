@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LookAt : MonoBehaviour
+{
+    public Transform target;
+	
+	private void Update()
+	{
+        transform.LookAt(target);
+	}
+}
