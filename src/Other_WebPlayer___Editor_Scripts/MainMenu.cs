@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Logic.GameStates;
 
 public class MainMenu : Script {
 	

@@ -37,6 +37,7 @@ public class SleepwalkerPathRenderer : Script {
 			timer = Time.time;
 			Vector3 position = Transform.position;
 			position.y -= 0.5f;
+			WorldState.CurrentSubState = WorldState.SubState.NonDestructive;
 			DrawPath ( position, modelTransform.forward, previewDistance ); 
 		}
 	}
@@ -73,6 +74,7 @@ public class SleepwalkerPathRenderer : Script {
 							end.Add( landPosition );
 							DrawPath( landPosition, forward, distance - Vector3.Distance(fallPosition, position));
 						}  
+						else WorldState.CurrentSubState = WorldState.SubState.OnTheWayToDestruction;
 						return;
 					}
 				}

@@ -24,7 +24,7 @@ public class SleepwalkerSpawnpoint : Script {
 	}
 	
 	public void SetToPosition( GameObject o ) {
-		o.transform.position = this.Grid.GetNearestWholeGridPosition(this.Transform.position);
+		o.transform.position = Grid.GetNearestWholeGridPosition(this.Transform.position);
 		o.transform.rotation = this.Transform.rotation;
 	}
 }

@@ -23,7 +23,7 @@ public static class Grid
 
     #region Public Methods
 
-    public static Vector3 GetNearestWholeGridPosition(Vector3 position)
+    public static Vector3 GetNearestWholeGridPosition(this Vector3 position)
     {
         Vector3 wholePosition = new Vector3(
                                             Mathf.Round(position.x / GRID_SIZE) * GRID_SIZE,
@@ -93,7 +93,7 @@ public static class Grid
         return halfHalfPosition;
     }
 
-    public static Vector3 GetNearestGridDirection(Vector3 direction)
+    public static Vector3 GetNearestGridDirection(this Vector3 direction)
     {
         float angle;
         float currentAngle = 360;
@@ -112,7 +112,7 @@ public static class Grid
         return nearestDirection;
     }
 
-    public static Vector3 GetNearestWorldDirection(Vector3 direction)
+    public static Vector3 GetNearestWorldDirection(this Vector3 direction)
     {
         float angle;
         float currentAngle = 360;

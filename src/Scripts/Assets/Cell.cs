@@ -1,0 +1,4 @@
+public static class Cell
+{
+    public const float SIZE = Grid.GRID_SIZE;
+}
