@@ -8,6 +8,9 @@ public static partial class Scenes
 	public static void Register()
 	{
 		EngineHost.RegisterScene(First, LanguageSelectionScene);
+		foreach (LevelSelection.World world in LevelSelection.GetWorldNames())
+			foreach (LevelSelection.Level level in world.Levels)
+				EngineHost.RegisterScene(level.Name, LevelScene);
 	}
 
 	// A blank placeholder for a texture of the project.

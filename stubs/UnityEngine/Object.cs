@@ -18,7 +18,7 @@ namespace UnityEngine
 			return !IsNull(b) && ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
+		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && IsNull(this)); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }

@@ -4,5 +4,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
+		public override string ToString() { return text; }
 	}
 }
