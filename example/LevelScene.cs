@@ -8,7 +8,7 @@ public static partial class Scenes
 	{
 		for (int x = -2; x <= 5; x++)
 			for (int z = -2; z <= 4; z++)
-				Box("Floor", new Vector3(x, -0.5f, z), Vector3.one, 0, "Untagged");
+				Box("Floor", new Vector3(x, -0.5f, z), Vector3.one, 0, "Floor");
 		for (int x = -1; x <= 1; x++)
 			Box("Wall", new Vector3(x, 0.5f, 3), Vector3.one, 8, "SolidObject");
 
@@ -18,16 +18,16 @@ public static partial class Scenes
 		Player(new Vector3(-1, 0.5f, 0));
 		Bed(new Vector3(3, 0, 2));
 		Carriable("Proto_moveable box", new Vector3(-1, 0.5f, 1));
-		Carriable("Plank", new Vector3(-2, 0.5f, 2));
+		Plank(new Vector3(-2, 0.5f, 1.5f));
 		MainCamera();
 		Hud();
 		new GameObject("TutorialManager").AddComponent<TutorialManager>().gameObject.AddComponent<AudioSource>();
 		new GameObject("Directional light 1").AddComponent<Light>().intensity = 0.5f;
 		new GameObject("Directional light 2").AddComponent<Light>().intensity = 0.3f;
-		new GameObject("Spotlight").AddComponent<Light>();
+		GameObject.Find("Bed").AddComponent<BedScript>().spotlight = new GameObject("Spotlight").AddComponent<Light>();
 		Renderer("light_beam", null);
-		Box("MouseMovePlane", new Vector3(0, 0, 0), new Vector3(100, 0.01f, 100), 27, "Untagged");
-		Box("MouseRotationPlane", new Vector3(0, 0, 0), new Vector3(100, 0.01f, 100), 28, "Untagged");
+		Box("MouseMovePlane", new Vector3(0, 0.49f, 0), new Vector3(100, 0.01f, 100), 27, "Untagged");
+		Box("MouseRotationPlane", new Vector3(0, 0.49f, 0), new Vector3(100, 0.01f, 100), 28, "Untagged");
 	}
 
 	static GameObject Box(string name, Vector3 position, Vector3 size, int layer, string tag)
@@ -105,10 +105,17 @@ public static partial class Scenes
 		player.AddComponent<PlayerGravityHandler>();
 		var movement = player.AddComponent<PlayerRaycastMovement>();
 		movement.rotationPrefab = EngineHost.MakePrefab(new GameObject("RotationPlane")).transform;
+		Box("SafeZone", position, new Vector3(0.8f, 1, 0.8f), 30, "SafeZone").transform.parent = player.transform;
+		player.AddComponent<PlayerSanityCheck>();
 		var interaction = player.AddComponent<PlayerInteraction>();
-		interaction.ghostPrefab = EngineHost.MakePrefab(Box("Ghost", Vector3.zero, Vector3.one, 2, "Untagged"));
-		Renderer("GhostModel", interaction.ghostPrefab);
-		interaction.materials = new[] { new Material(), new Material() };
+		interaction.placementMask = (1 << 2) | (1 << 9) | (1 << 11) | (1 << 27) | (1 << 28) | (1 << 30);
+		interaction.ghostPrefab = EngineHost.MakePrefab(Box("Ghost", Vector3.zero, Vector3.one * 10, 2, "Ghost"));
+		interaction.ghostPrefab.AddComponent<MeshRenderer>();
+		interaction.materials = new[] { new Material { name = "GhostGreen" }, new Material { name = "GhostRed" } };
+		interaction.fruitSound = Sound("fruit");
+		interaction.fruitPlaceSound = Sound("fruitPlace");
+		interaction.fishSound = Sound("fish");
+		interaction.fishPlaceSound = Sound("fishPlace");
 		var spawn = player.AddComponent<PlayerSpawnController>();
 		spawn.spawAniSpeed = 1f;
 		spawn.bobHeadHeightOfset = 1.5f;
@@ -123,7 +130,7 @@ public static partial class Scenes
 
 	static void Bed(Vector3 position)
 	{
-		GameObject bed = Box("Bed", position + new Vector3(0, 0.5f, 0), Vector3.one, 0, "Untagged");
+		GameObject bed = Box("Bed", position + new Vector3(0, 0.5f, 0), Vector3.one, 0, "Bed");
 		bed.collider.isTrigger = true;
 		bed.AddComponent<GoalTrigger>();
 		Animated(Child(bed, "BedModel05"), "BedDeforming");
@@ -132,8 +139,31 @@ public static partial class Scenes
 
 	static void Carriable(string name, Vector3 position)
 	{
-		GameObject o = Box(name, position, Vector3.one, 0, "UsableObject");
+		GameObject o = Box(name, position, Vector3.one, 8, "UsableObject");
 		Renderer("Model", o);
+	}
+
+	// A plank four cells long: its wall ignorer, its model and four side walls (enabled over gaps) are found by index.
+	static void Plank(Vector3 position)
+	{
+		GameObject plank = Box("Plank", position, new Vector3(1, 0.2f, 1), 8, "UsableObject");
+		plank.transform.localScale = new Vector3(1, 1, 4);
+		((BoxCollider)plank.collider).center = new Vector3(0, -0.4f, 0);
+		Child(plank, "WallIgnorer").AddComponent<BoxCollider>().isTrigger = true;
+		plank.transform.GetChild(0).tag = "IgnoreWalls";
+		var model = Renderer("PlankModel", plank).gameObject.AddComponent<BoxCollider>();
+		model.center = new Vector3(0, -0.4f, 0);
+		model.size = new Vector3(1, 0.2f, 1);
+		for (int i = 0; i < 4; i++)
+		{
+			var wall = Child(plank, "PlankWall").AddComponent<BoxCollider>();
+			wall.gameObject.layer = 19;
+			wall.enabled = false;
+			wall.size = new Vector3(0.1f, 1, 0.25f);
+			wall.transform.localPosition = new Vector3(i % 2 == 0 ? -0.55f : 0.55f, 0, i < 2 ? -0.125f : 0.125f);
+		}
+		plank.AddComponent<Rigidbody>();
+		plank.AddComponent<PlankRest>();
 	}
 
 	static void MainCamera()
@@ -162,6 +192,8 @@ public static partial class Scenes
 		camera.AddComponent<DeathCamera>();
 		camera.AddComponent<WinCamera>();
 		camera.AddComponent<CameraDanger>();
+		camera.AddComponent<GlowEffect>();
+		camera.AddComponent<BedGlow>();
 	}
 
 	static void Hud()
@@ -179,6 +211,7 @@ public static partial class Scenes
 		menu.background = Texture("menuBackground");
 		menu.cameraWooshSource = Source(hud, "woosh");
 		menu.buttonSource = Source(hud, "button");
+		hud.AddComponent<RotateButton>().rotationTexture = Texture("rotate");
 		var cursor = hud.AddComponent<MouseCursorScript>();
 		cursor.mask = 1 << 27;
 		cursor.cursorPrefab = Icon("CursorIcon");

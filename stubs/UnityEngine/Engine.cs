@@ -35,6 +35,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			destroyQueue.Clear();
 			Time.timeSinceLevelLoad = 0f;
+			RenderSettings.LoadScene();
 			Application.loadedLevelName = name;
 			loading = true;
 			try { builders[name](); }
