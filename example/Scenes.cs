@@ -8,6 +8,7 @@ public static partial class Scenes
 	public static void Register()
 	{
 		EngineHost.RegisterScene(First, LanguageSelectionScene);
+		RegisterMenus();
 	}
 
 	// A blank placeholder for a texture of the project.

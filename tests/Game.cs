@@ -1,14 +1,17 @@
 // The tests' handle on the game: the example host's scenes, loaded fresh for each test.
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Game
 {
 	static Game() { Scenes.Register(); }
 
+	// A fresh start: no saved progress, and none kept in memory by LevelInformation.
 	public static void Load(string scene)
 	{
 		PlayerPrefs.DeleteAll();
+		typeof(LevelInformation).GetField("Levels", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		EngineHost.LoadScene(scene);
 	}
 

@@ -13,6 +13,8 @@ namespace UnityEngine
 			Engine.builders[name] = build;
 		}
 
+		public static bool HasScene(string name) { return Engine.builders.ContainsKey(name); }
+
 		public static void LoadScene(string name) { Engine.LoadScene(name); }
 
 		public static void RunFrame(float seconds = FrameLength) { Engine.RunFrame(seconds); }

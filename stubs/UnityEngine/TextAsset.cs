@@ -4,5 +4,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
+
+		// As in Unity, the text's contents.
+		public override string ToString() { return text; }
 	}
 }
