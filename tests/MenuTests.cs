@@ -71,11 +71,7 @@ public class MenuTests
 		Assert.Equal(1f, Game.Drawn("level1").Alpha);
 		Click("back");
 		EngineHost.Run(1.1f);
-		Click(L("MenuPlay"));
-		EngineHost.Run(1.1f);
-		Click("level2");
-		EngineHost.Run(1.1f);
-		Assert.Equal("fall_asleep", Application.loadedLevelName);
+		ChooseLevelInMainMenu(2);
 		EngineHost.Run(11.1f);
 		Assert.Equal("2 - Level 2", Application.loadedLevelName);
 	}
