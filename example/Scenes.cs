@@ -11,6 +11,7 @@ public static partial class Scenes
 		foreach (LevelSelection.World world in LevelSelection.GetWorldNames())
 			foreach (LevelSelection.Level level in world.Levels)
 				EngineHost.RegisterScene(level.Name, LevelScene);
+		RegisterMenus();
 	}
 
 	// A blank placeholder for a texture of the project.
