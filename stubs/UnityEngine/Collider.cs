@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine: colliders and Rigidbody. Colliders are world-space axis-aligned boxes; nothing is simulated.
+// Stand-in for Unity's engine: colliders and Rigidbody. Colliders are world-space axis-aligned boxes; nothing is simulated
+// but forces, which change a body's velocity once a frame (nothing moves by it).
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -65,12 +66,26 @@ namespace UnityEngine
 	{
 		public bool isKinematic;
 		public bool useGravity = true;
+		public float mass = 1f;
 		public Vector3 velocity;
-		internal Vector3 addedForce;
+		Vector3 acceleration;
 		bool sleeping;
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) { addedForce += force; sleeping = false; }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
+			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) acceleration += force;
+			else velocity += force;
+			sleeping = false;
+		}
+
+		internal override void EngineTick(float deltaTime)
+		{
+			if (deltaTime <= 0f) return;
+			if (!isKinematic) velocity += acceleration * deltaTime;
+			acceleration = Vector3.zero;
+		}
 		public void WakeUp() { sleeping = false; }
 		public bool IsSleeping() { return sleeping; }
 		public void Sleep() { sleeping = true; }

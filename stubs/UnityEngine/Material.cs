@@ -32,6 +32,7 @@ namespace UnityEngine
 		public Texture GetTexture(string propertyName) { return properties.TryGetValue(propertyName, out object v) ? v as Texture : null; }
 		public void SetTexture(string propertyName, Texture texture) { properties[propertyName] = texture; }
 		public void SetMatrix(string propertyName, Matrix4x4 matrix) { properties[propertyName] = matrix; }
+		public Matrix4x4 GetMatrix(string propertyName) { return properties.TryGetValue(propertyName, out object v) && v is Matrix4x4 m ? m : default(Matrix4x4); }
 		public Vector2 GetTextureOffset(string propertyName) { return offsets.TryGetValue(propertyName, out Vector2 v) ? v : default(Vector2); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 	}
