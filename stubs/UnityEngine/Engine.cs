@@ -185,7 +185,7 @@ namespace UnityEngine
 			var component = (Component)o;
 			if (component is MonoBehaviour b && b.awoken) Call(b, "OnDestroy", null);
 			component.destroyed = true;
-			if (!(component is Transform)) component.gameObject.components.RemoveAll(c => ReferenceEquals(c, component));
+			if (!(component is Transform)) component.gameObject.components.Remove(component);
 			coroutines.RemoveAll(c => c.owner == component);
 		}
 	}

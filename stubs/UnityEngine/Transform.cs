@@ -20,7 +20,7 @@ namespace UnityEngine
 			get { return parentField; }
 			set
 			{
-				if (parentField != null) parentField.children.RemoveAll(c => ReferenceEquals(c, this));
+				if (parentField != null) parentField.children.Remove(this);
 				parentField = value;
 				if (value != null) value.children.Add(this);
 			}
