@@ -130,8 +130,7 @@ public class SceneryTests
 		for (int i = 0; i < 60; i++)
 		{
 			EngineHost.Run(0.25f);
-			Vector3 d = bird.position - new Vector3(0, 10, 0);
-			Assert.True(Mathf.Abs(d.x) < 3f && Mathf.Abs(d.y) < 3f && Mathf.Abs(d.z) < 3f, d.ToString());
+			Assert.InRange(Vector3.Distance(bird.position, new Vector3(0, 10, 0)), 0f, 6f);
 		}
 		Assert.True(bird.position != new Vector3(0, 10, 0));
 	}

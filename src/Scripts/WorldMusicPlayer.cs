@@ -92,7 +92,7 @@ public class WorldMusicPlayer : Script
     private void Fade()
     {
         float lerp = (Time.time - fadeStart) / fadeTime;
-        primaryAudioSource.volume = Mathf.Lerp(primaryMaxVolume, 0, 1 - lerp);
+        primaryAudioSource.volume = Mathf.Lerp(primaryMaxVolume, 0, lerp);
         if (secondaryAudioSource != null)
         {
             secondaryAudioSource.volume = Mathf.Lerp(0, secondaryMaxVolume, lerp);
