@@ -28,9 +28,15 @@ public static partial class Scenes
 		Renderer("light_beam", null);
 		Box("MouseMovePlane", new Vector3(0, 0, 0), new Vector3(100, 0.01f, 100), 27, "Untagged");
 		Box("MouseRotationPlane", new Vector3(0, 0, 0), new Vector3(100, 0.01f, 100), 28, "Untagged");
+		// The mouse planes only take raycasts: their layers collide with nothing.
+		for (int layer = 0; layer < 32; layer++)
+		{
+			Physics.IgnoreLayerCollision(27, layer);
+			Physics.IgnoreLayerCollision(28, layer);
+		}
 	}
 
-	static GameObject Box(string name, Vector3 position, Vector3 size, int layer, string tag)
+	public static GameObject Box(string name, Vector3 position, Vector3 size, int layer, string tag)
 	{
 		var box = new GameObject(name) { layer = layer, tag = tag };
 		box.transform.position = position;
@@ -38,7 +44,7 @@ public static partial class Scenes
 		return box;
 	}
 
-	static GameObject Child(GameObject parent, string name)
+	public static GameObject Child(GameObject parent, string name)
 	{
 		var child = new GameObject(name);
 		child.transform.parent = parent.transform;
@@ -46,13 +52,13 @@ public static partial class Scenes
 		return child;
 	}
 
-	static Renderer Renderer(string name, GameObject parent)
+	public static Renderer Renderer(string name, GameObject parent)
 	{
 		GameObject o = parent == null ? new GameObject(name) : Child(parent, name);
 		return o.AddComponent<MeshRenderer>();
 	}
 
-	static Animation Animated(GameObject o, params string[] clips)
+	public static Animation Animated(GameObject o, params string[] clips)
 	{
 		var animation = o.AddComponent<Animation>();
 		animation.playAutomatically = false;
@@ -60,7 +66,7 @@ public static partial class Scenes
 		return animation;
 	}
 
-	static AudioSource Source(GameObject o, string clip)
+	public static AudioSource Source(GameObject o, string clip)
 	{
 		AudioSource source = o.AddComponent<AudioSource>();
 		source.clip = Sound(clip);
@@ -79,9 +85,14 @@ public static partial class Scenes
 		Child(bob, "Model");
 		Animated(Child(bob, "bob-animated"), "BobIdle", "BobWalk", "BobColliding", "BobWakeUpFall", "BobWakeUpFallRepeat",
 			"BobFallOnBed", "BobWakeUpDog", "BobRunOverByTrain", "BobTrainStopLeft", "BobTrainStopRight", "BobTrainHitLeft", "BobTrainHitRight");
-		Child(bob, "GroundCollider").transform.localPosition = new Vector3(0, 0.1f, 0);
+		// Bob stands on the GroundCollider's box; FallController finds landed ground 0.43 to 0.53 below its origin.
+		var feet = Child(bob, "GroundCollider").AddComponent<BoxCollider>();
+		feet.transform.localPosition = new Vector3(0, 0.5f, 0);
+		feet.center = new Vector3(0, -0.2f, 0);
+		feet.size = new Vector3(0.8f, 0.6f, 0.8f);
 		bob.AddComponent<AudioSource>();
 		bob.AddComponent<EntityMovement>();
+		bob.GetComponent<EntityMovement>().entityHeight = 0f;
 		bob.AddComponent<SleepwalkerState>();
 		var fall = bob.AddComponent<FallController>();
 		fall.wakeUpSoundSource = Source(bob, "wakeUp");

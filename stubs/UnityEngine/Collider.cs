@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: colliders and Rigidbody. Colliders are world-space axis-aligned boxes; nothing is simulated.
+// Stand-in for Unity's engine: colliders and Rigidbody. Colliders are world-space axis-aligned boxes; bodies only fall (Physics.ApplyGravity).
 namespace UnityEngine
 {
 	public class Collider : Component

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Physics (raycasts and trigger contacts over colliders as axis-aligned boxes), RaycastHit and LayerMask.
+// Stand-in for Unity's engine: Physics (raycasts, trigger contacts and plain gravity over colliders as axis-aligned boxes), RaycastHit and LayerMask.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,6 +84,31 @@ namespace UnityEngine
 		internal static IEnumerable<Collider> Colliders()
 		{
 			return Engine.SceneObjects().Where(g => g.active).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed);
+		}
+
+		// Once a frame after FixedUpdate: plain gravity, not a solver. A body that is not kinematic and uses gravity falls
+		// until one of its solid colliders rests on the first solid collider below that collider's center (its own aside).
+		internal static void ApplyGravity(float deltaTime)
+		{
+			Collider[] solid = Colliders().Where(c => !c.isTrigger).ToArray();
+			foreach (Rigidbody body in Engine.SceneObjects().Where(g => g.active).Select(g => g.rigidbody).Where(r => r != null && !r.isKinematic && r.useGravity).ToArray())
+			{
+				body.velocity += gravity * deltaTime;
+				float drop = body.velocity.y * deltaTime, rest = float.NegativeInfinity;
+				foreach (Collider own in solid.Where(c => c.attachedRigidbody == body))
+				{
+					Bounds b = own.bounds;
+					foreach (Collider other in solid)
+					{
+						Bounds o = other.bounds;
+						if (other.attachedRigidbody != body && !Ignored(own.gameObject.layer, other.gameObject.layer) && o.max.y <= b.center.y
+							&& o.min.x < b.max.x && b.min.x < o.max.x && o.min.z < b.max.z && b.min.z < o.max.z)
+							rest = Mathf.Max(rest, o.max.y - b.min.y);
+					}
+				}
+				if (drop <= rest) { drop = rest; body.velocity.y = 0f; }
+				body.transform.position += new Vector3(body.velocity.x * deltaTime, drop, body.velocity.z * deltaTime);
+			}
 		}
 
 		static Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>();
