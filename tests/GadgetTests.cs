@@ -49,7 +49,7 @@ public class GadgetTests
 		return ramp;
 	}
 
-	// The player holds "Mouse Move" with the mouse kept on the target until he passes the given x.
+	// The player holds "Mouse Move" with the mouse kept on the target until he is within half a cell of its x.
 	static void WalkPlayerTo(Vector3 target, Action eachFrame)
 	{
 		Transform player = GameObject.FindWithTag("Player").transform;
