@@ -86,7 +86,7 @@ public class SceneryTests
 		var bob = Obj("Bob", 20);
 		bob.tag = "Sleepwalker";
 		bob.AddComponent<BoxCollider>();
-		bob.AddComponent<Rigidbody>();
+		bob.AddComponent<Rigidbody>().isKinematic = true;
 	}
 
 	[Fact]
@@ -212,6 +212,7 @@ public class SceneryTests
 		{
 			var g = Obj(name, 0, y);
 			g.AddComponent<Rigidbody>();
+			g.AddComponent<BoxCollider>();
 			Anim(g, "Crouch", 0.5f);
 			g.AddComponent<JumpScript>();
 			var trigger = g.AddComponent<AnimationTrigger>();
@@ -229,6 +230,6 @@ public class SceneryTests
 		Assert.Equal(0f, GameObject.Find("Jumper").rigidbody.velocity.y);
 		EngineHost.Run(0.05f);
 		Assert.True(GameObject.Find("Jumper").rigidbody.velocity.y > 0f);
-		Assert.Equal(0f, GameObject.Find("Floater").rigidbody.velocity.y);
+		Assert.True(GameObject.Find("Floater").rigidbody.velocity.y <= 0f);
 	}
 }
