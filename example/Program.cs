@@ -23,10 +23,10 @@ public static class Program
 				case "press": EngineHost.Press(argument); break;
 				case "hold": EngineHost.Hold(argument); break;
 				case "release": EngineHost.Release(argument); break;
-				case "wait": EngineHost.Run(Number(argument, 0)); continue;
+				case "wait": EngineHost.Run(Number(argument, 0)); break;
 				default: Console.WriteLine("unknown: " + line); continue;
 			}
-			EngineHost.RunFrame();
+			if (words[0] != "wait") EngineHost.RunFrame();
 			Print();
 		}
 	}

@@ -53,10 +53,11 @@ public class LevelTests
 		Assert.True(bedAnimationPlaying());
 		Assert.True(LevelInformation.GetLevel(1, 1).IsCompleted);
 		Assert.True(Game.RunUntil(() => PlayerState.CurrentState == PlayerState.State.Despawning, 3f));
-		Assert.True(Game.RunUntil(() => Game.Drawn("Next dream") != null, 3f));
+		Assert.True(Game.RunUntil(() => Game.Drawn(LocalizationManager.GetStringResource("NextDream")) != null, 3f));
 		Assert.Equal(GameObject.Find("FallOnBedHead").transform.position - Vector3.up, Player.position);
-		Game.Click(Game.Drawn("Next dream"));
+		Game.Click(Game.Drawn(LocalizationManager.GetStringResource("NextDream")));
 		Assert.Equal(WorldState.State.FadeOut, WorldState.CurrentState);
+		Assert.True(Game.RunUntil(() => Application.loadedLevelName == "fall_asleep", 3f));
 	}
 
 	static bool bedAnimationPlaying()

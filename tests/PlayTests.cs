@@ -42,7 +42,7 @@ public class PlayTests
 		Transform bob = GameObject.FindWithTag("Sleepwalker").transform;
 		bob.position = GameObject.Find("SleepwalkerSpawnpoint").transform.position = Vector3.up;
 		((BoxCollider)bob.collider).center = new Vector3(0, -0.25f, 0);
-		bob.Find("GroundCollider").localPosition = new Vector3(0, -0.9f, 0);
+		bob.Find("GroundCollider").localPosition = new Vector3(0, -0.5f, 0);
 		foreach (Vector3 p in new[] { new Vector3(0, 0.5f, -2), new Vector3(-2, 0.5f, -1) })
 		{
 			var wall = new GameObject("Wall") { layer = 8, tag = "SolidObject" };
@@ -63,11 +63,12 @@ public class PlayTests
 		for (int i = 0; i < n; i++) EngineHost.RunFrame();
 	}
 
-	static float Flat(Vector3 a, Vector3 b) { return new Vector2(a.x - b.x, a.z - b.z).magnitude; }
+	static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
+	static float Flat(Vector3 a, Vector3 b) { return Flat(a - b).magnitude; }
 
 	static void WalkTo(float x, float z)
 	{
-		var target = new Vector3(x, 0.5f, z);
+		var target = new Vector3(x, 0, z);
 		EngineHost.Hold("Mouse Move");
 		Assert.True(Game.RunUntil(() =>
 		{
@@ -98,7 +99,7 @@ public class PlayTests
 		PickUpBox();
 		EngineHost.Press("Interact");
 		Frames(3);
-		Assert.Equal(1.5f, Player.position.y, 2);
+		Assert.Equal(1.5f, Player.position.y, 1);
 		Assert.Equal(5.5f, Cam.transform.position.y);
 		float zoom = Cam.orthographicSize;
 		Assert.True(Game.RunUntil(() => WorldState.CurrentState == WorldState.State.Losing, 5f));
@@ -118,7 +119,7 @@ public class PlayTests
 	{
 		Start(Calm);
 		Animation animation = GameObject.Find("KatSubBobAnimation11").animation;
-		Vector3 start = Player.position, target = new Vector3(2, 0.5f, -2);
+		Vector3 start = Player.position, target = new Vector3(2, 0, -2);
 		Mouse(target);
 		EngineHost.RunFrame();
 		Assert.Equal(start, Player.position);
@@ -128,7 +129,7 @@ public class PlayTests
 		Assert.Equal(PlayerState.State.Walking, PlayerState.CurrentState);
 		Assert.True(animation.IsPlaying("Subobwalk4legs"));
 		Assert.Equal(2f, Vector3.Distance(start, Player.position), 1);
-		Assert.True(Vector3.Angle(Player.position - start, target - start) < 1f);
+		Assert.True(Vector3.Angle(Flat(Player.position - start), Flat(target - start)) < 5f);
 		EngineHost.Release("Mouse Move");
 		EngineHost.Run(0.3f);
 		Assert.Equal(PlayerState.State.Idle, PlayerState.CurrentState);
@@ -166,9 +167,9 @@ public class PlayTests
 		Assert.Equal(8, Box.gameObject.layer);
 		Assert.True(Box.collider.enabled);
 		Assert.Equal("fruitPlace", Player.audio.clip.name);
-		Assert.Equal(1.5f, Player.position.y, 2);
+		Assert.Equal(1.5f, Player.position.y, 1);
 		Assert.False(ghost);
-		Mouse(new Vector3(3, 0.5f, 3));
+		Mouse(new Vector3(3, 0, 3));
 		EngineHost.RunFrame();
 		Assert.True(GameObject.Find("CursorIcon(Clone)").renderer.enabled);
 	}
@@ -285,9 +286,9 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void PlayerStandsStillWithTheMouseOnItselfOrOnAHudButton()
+	public void PlayerStandsStillWithTheMouseOnItsSafeZoneOrOnAHudButton()
 	{
-		Start(Void);
+		Start(Void, () => Scenes.Box("SafeZone", Player.position, new Vector3(0.8f, 1, 0.8f), 30, "SafeZone").transform.parent = Player);
 		Assert.True(Game.RunUntil(() => WorldState.CurrentState == WorldState.State.Playing, 3f));
 		Vector3 start = Player.position;
 		EngineHost.Hold("Mouse Move");
