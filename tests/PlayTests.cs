@@ -43,12 +43,8 @@ public class PlayTests
 		bob.position = GameObject.Find("SleepwalkerSpawnpoint").transform.position = Vector3.up;
 		((BoxCollider)bob.collider).center = new Vector3(0, -0.25f, 0);
 		bob.Find("GroundCollider").localPosition = new Vector3(0, -0.5f, 0);
-		foreach (Vector3 p in new[] { new Vector3(0, 0.5f, -2), new Vector3(-2, 0.5f, -1) })
-		{
-			var wall = new GameObject("Wall") { layer = 8, tag = "SolidObject" };
-			wall.transform.position = p;
-			wall.AddComponent<BoxCollider>();
-		}
+		Scenes.Box("Wall", new Vector3(0, 0.5f, -2), Vector3.one, 8, "SolidObject");
+		Scenes.Box("Wall", new Vector3(-2, 0.5f, -1), Vector3.one, 8, "SolidObject");
 	}
 
 	static void Mouse(Vector3 p)
