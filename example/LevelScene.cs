@@ -4,6 +4,9 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+	// Bob's origin above the floor: his EntityMovement.entityHeight.
+	public const float BobHeight = 1f;
+
 	public static void LevelScene()
 	{
 		for (int x = -2; x <= 5; x++)
@@ -12,8 +15,8 @@ public static partial class Scenes
 		for (int x = -1; x <= 1; x++)
 			Box("Wall", new Vector3(x, 0.5f, 3), Vector3.one, 8, "SolidObject");
 
-		var spawn = new GameObject("SleepwalkerSpawnpoint").AddComponent<SleepwalkerSpawnpoint>();
-		Bob(Vector3.zero);
+		new GameObject("SleepwalkerSpawnpoint").AddComponent<SleepwalkerSpawnpoint>().transform.position = Vector3.up * BobHeight;
+		Bob(Vector3.up * BobHeight);
 		new GameObject("PlayerSpawnpoint").AddComponent<PlayerSpawnpoint>().transform.position = new Vector3(-1, 0.5f, 0);
 		Player(new Vector3(-1, 0.5f, 0));
 		Bed(new Vector3(3, 0, 2));
@@ -80,19 +83,20 @@ public static partial class Scenes
 		bob.AddComponent<Rigidbody>();
 		var body = bob.AddComponent<BoxCollider>();
 		body.isTrigger = true;
-		body.center = new Vector3(0, 0.75f, 0);
+		body.center = new Vector3(0, 0.75f - BobHeight, 0);
 		body.size = new Vector3(0.8f, 1.4f, 0.8f);
 		Child(bob, "Model");
 		Animated(Child(bob, "bob-animated"), "BobIdle", "BobWalk", "BobColliding", "BobWakeUpFall", "BobWakeUpFallRepeat",
 			"BobFallOnBed", "BobWakeUpDog", "BobRunOverByTrain", "BobTrainStopLeft", "BobTrainStopRight", "BobTrainHitLeft", "BobTrainHitRight");
-		// Bob stands on the GroundCollider's box; FallController finds landed ground 0.43 to 0.53 below its origin.
+		// Bob's origin is BobHeight above the floor he stands on (SleepwalkerPathRenderer previews his route half a cell
+		// below it); he stands on the GroundCollider's box; FallController finds landed ground 0.43 to 0.53 below its origin.
 		var feet = Child(bob, "GroundCollider").AddComponent<BoxCollider>();
-		feet.transform.localPosition = new Vector3(0, 0.5f, 0);
+		feet.transform.localPosition = new Vector3(0, 0.5f - BobHeight, 0);
 		feet.center = new Vector3(0, -0.2f, 0);
 		feet.size = new Vector3(0.8f, 0.6f, 0.8f);
 		bob.AddComponent<AudioSource>();
 		bob.AddComponent<EntityMovement>();
-		bob.GetComponent<EntityMovement>().entityHeight = 0f;
+		bob.GetComponent<EntityMovement>().entityHeight = BobHeight;
 		bob.AddComponent<SleepwalkerState>();
 		var fall = bob.AddComponent<FallController>();
 		fall.wakeUpSoundSource = Source(bob, "wakeUp");

@@ -18,7 +18,7 @@ public class GadgetTests
 		{
 			Scenes.LevelScene();
 			Transform spawn = GameObject.Find("SleepwalkerSpawnpoint").transform;
-			spawn.position = bob;
+			spawn.position = bob + Vector3.up * Scenes.BobHeight;
 			spawn.rotation = Quaternion.Euler(0, yaw, 0);
 			gadgets();
 		});
@@ -117,7 +117,7 @@ public class GadgetTests
 
 	static void LinkedPortals()
 	{
-		GameObject a = Portal(new Vector3(4, 0.5f, 0.5f), 180), b = Portal(new Vector3(1.5f, 0.5f, -1), 90);
+		GameObject a = Portal(new Vector3(4, Scenes.BobHeight, 0.5f), 180), b = Portal(new Vector3(1.5f, Scenes.BobHeight, -1), 90);
 		a.GetComponentInChildren<PortalScript>().linkedPortal = b;
 		b.GetComponentInChildren<PortalScript>().linkedPortal = a;
 	}
@@ -199,7 +199,7 @@ public class GadgetTests
 		Play("Falling test", new Vector3(4, 0, 2), 0, () => Scenes.Box("Floor", new Vector3(4, -11.5f, 7), new Vector3(1, 1, 5), 0, "Untagged"));
 		Assert.True(Game.RunUntil(() => Is(SleepwalkerState.State.Falling), 1f));
 		Assert.True(Game.RunUntil(() => Is(SleepwalkerState.State.Walking), 4f));
-		Assert.Equal(-11f, Bob.position.y, 3);
+		Assert.Equal(-11f + Scenes.BobHeight, Bob.position.y, 3);
 		EngineHost.Run(0.5f);
 		Assert.True(Bob.position.z > 6f);
 		Assert.True(Game.RunUntil(() => Is(WorldState.State.Losing), 2f));
@@ -212,9 +212,9 @@ public class GadgetTests
 	{
 		Play("Fan test", new Vector3(4, 0, -2), 0, () => Fan(new Vector3(3, 0.5f, 0), 90, 1));
 		Assert.True(Game.RunUntil(() => Is(SleepwalkerState.State.BeingBlown), 2f));
-		Assert.Equal(new Vector3(4, 0, 0), Bob.position);
+		Assert.Equal(new Vector3(4, Scenes.BobHeight, 0), Bob.position);
 		Assert.True(Game.RunUntil(() => Is(SleepwalkerState.State.Walking), 2f));
-		Assert.Equal(new Vector3(5, 0, 0), Bob.position);
+		Assert.Equal(new Vector3(5, Scenes.BobHeight, 0), Bob.position);
 		EngineHost.Run(0.5f);
 		Assert.True(Bob.position.z > 1f);
 		Assert.Equal("blow", GameObject.Find("Stationary Fan").audio.clip.name);
@@ -231,7 +231,7 @@ public class GadgetTests
 			top = Mathf.Max(top, Bob.position.y);
 			return !Is(SleepwalkerState.State.Jumping);
 		}, 2f));
-		Assert.True(top > 1.5f);
+		Assert.True(top > Scenes.BobHeight + 1.5f);
 		Assert.Equal(new Vector2(4, 2), new Vector2(Bob.position.x, Bob.position.z));
 		EngineHost.Run(0.3f);
 		Assert.True(Is(SleepwalkerState.State.Walking) && Bob.position.z > 2.5f);

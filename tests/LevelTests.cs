@@ -25,7 +25,7 @@ public class LevelTests
 		Assert.True(Player.position.y > 1.5f);
 		Assert.True(Game.RunUntil(() => WorldState.CurrentState == WorldState.State.ShortPause, 2f));
 		Assert.Equal(new Vector3(-1, 0.5f, 0), Player.position);
-		Assert.Equal(Vector3.zero, Bob.position);
+		Assert.Equal(Vector3.up * Scenes.BobHeight, Bob.position);
 		Assert.True(Game.RunUntil(() => WorldState.CurrentState == WorldState.State.Playing, 3f));
 		EngineHost.Run(0.5f);
 		Assert.True(Bob.position.z > 0.5f);

@@ -35,14 +35,9 @@ public class PlayTests
 	// No bed on Bob's way: he walks off the floor's edge.
 	static void Void() { GameObject.Find("Bed").transform.position = new Vector3(4, 0.5f, 0); }
 
-	// Bob's pivot a cell above the floor (his body and feet where they were) so that the route preview, which looks
-	// half a cell below it, runs above the floor; walls that close his route into a loop once the box stands at (1, 2).
+	// Walls that close Bob's route into a loop once the box stands at (1, 2).
 	static void Loop()
 	{
-		Transform bob = GameObject.FindWithTag("Sleepwalker").transform;
-		bob.position = GameObject.Find("SleepwalkerSpawnpoint").transform.position = Vector3.up;
-		((BoxCollider)bob.collider).center = new Vector3(0, -0.25f, 0);
-		bob.Find("GroundCollider").localPosition = new Vector3(0, -0.5f, 0);
 		Scenes.Box("Wall", new Vector3(0, 0.5f, -2), Vector3.one, 8, "SolidObject");
 		Scenes.Box("Wall", new Vector3(-2, 0.5f, -1), Vector3.one, 8, "SolidObject");
 	}

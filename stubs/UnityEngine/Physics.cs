@@ -50,7 +50,8 @@ namespace UnityEngine
 			return RaycastAll(ray.origin, ray.direction, distance, layerMask);
 		}
 
-		// Every enabled collider the ray enters within the distance, nearest first; a collider the ray starts inside is not hit.
+		// Every enabled collider the ray enters within the distance, nearest first; a collider the ray starts inside is not hit,
+		// one it starts on the surface of is hit at distance 0.
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			direction = direction.normalized;
@@ -59,7 +60,7 @@ namespace UnityEngine
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
-				float enter = 0f, exit = float.PositiveInfinity;
+				float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
 				int axis = -1;
 				for (int i = 0; i < 3; i++)
 				{
@@ -73,7 +74,7 @@ namespace UnityEngine
 					if (t1 > enter) { enter = t1; axis = i; }
 					exit = Mathf.Min(exit, t2);
 				}
-				if (axis < 0 || enter > exit || enter > distance) continue;
+				if (axis < 0 || enter < 0f || enter > exit || enter > distance) continue;
 				Vector3 normal = Vector3.zero;
 				normal[axis] = -Mathf.Sign(direction[axis]);
 				hits.Add(new RaycastHit { point = origin + direction * enter, normal = normal, distance = enter, collider = c });
