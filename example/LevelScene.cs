@@ -1,4 +1,4 @@
-// The level scenes of LevelList.xml, built in code: they share one small layout. Bob starts at (0, 0, 0) facing
+// The level scenes of LevelList.xml, built in code: they share one small layout. Bob starts on cell (0, 0) facing
 // forward, meets a wall at z = 3, turns right and walks into the bed at x = 3; the player starts beside him.
 using UnityEngine;
 
