@@ -69,7 +69,6 @@ namespace UnityEngine
 		public float mass = 1f;
 		public Vector3 velocity;
 		Vector3 acceleration;
-		bool sleeping;
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
@@ -77,7 +76,6 @@ namespace UnityEngine
 			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
 			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) acceleration += force;
 			else velocity += force;
-			sleeping = false;
 		}
 
 		internal override void EngineTick(float deltaTime)
@@ -86,8 +84,8 @@ namespace UnityEngine
 			if (!isKinematic) velocity += acceleration * deltaTime;
 			acceleration = Vector3.zero;
 		}
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
-		public void Sleep() { sleeping = true; }
+		// Bodies here never go to sleep.
+		public void WakeUp() { }
+		public bool IsSleeping() { return false; }
 	}
 }

@@ -50,13 +50,6 @@ namespace UnityEngine
             };
         }
 
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            Vector3 v = MultiplyPoint3x4(p);
-            float w = 1f / (m30 * p.x + m31 * p.y + m32 * p.z + m33);
-            return v * w;
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 p) => MultiplyVector(p) + new Vector3(m03, m13, m23);
 
         public Vector3 MultiplyVector(Vector3 v) => new Vector3(

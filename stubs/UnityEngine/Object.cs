@@ -71,7 +71,6 @@ namespace UnityEngine
 			Array.Copy(found, result, found.Length);
 			return (Object[])result;
 		}
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
