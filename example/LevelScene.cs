@@ -30,12 +30,12 @@ public static partial class Scenes
 		GameObject.Find("Bed").AddComponent<BedScript>().spotlight = new GameObject("Spotlight").AddComponent<Light>();
 		Renderer("light_beam", null);
 		Box("MouseMovePlane", new Vector3(0, 0, 0), new Vector3(100, 0.01f, 100), 27, "Untagged");
-		Box("MouseRotationPlane", new Vector3(0, 0, 0), new Vector3(100, 0.01f, 100), 28, "Untagged");
-		// The mouse planes only take raycasts: their layers collide with nothing.
+		// The mouse planes and the player's safe zone only take raycasts: their layers collide with nothing.
 		for (int layer = 0; layer < 32; layer++)
 		{
 			Physics.IgnoreLayerCollision(27, layer);
 			Physics.IgnoreLayerCollision(28, layer);
+			Physics.IgnoreLayerCollision(30, layer);
 		}
 	}
 
@@ -86,7 +86,8 @@ public static partial class Scenes
 		body.center = new Vector3(0, 0.75f - BobHeight, 0);
 		body.size = new Vector3(0.8f, 1.4f, 0.8f);
 		Child(bob, "Model");
-		Animated(Child(bob, "bob-animated"), "BobIdle", "BobWalk", "BobColliding", "BobWakeUpFall", "BobWakeUpFallRepeat",
+		GameObject animated = Child(bob, "bob-animated");
+		Animated(animated, "BobIdle", "BobWalk", "BobColliding", "BobWakeUpFall", "BobWakeUpFallRepeat",
 			"BobFallOnBed", "BobWakeUpDog", "BobRunOverByTrain", "BobTrainStopLeft", "BobTrainStopRight", "BobTrainHitLeft", "BobTrainHitRight");
 		// Bob's origin is BobHeight above the floor he stands on (SleepwalkerPathRenderer previews his route half a cell
 		// below it); he stands on the GroundCollider's box; FallController finds landed ground 0.43 to 0.53 below its origin.
@@ -94,6 +95,11 @@ public static partial class Scenes
 		feet.transform.localPosition = new Vector3(0, 0.5f - BobHeight, 0);
 		feet.center = new Vector3(0, -0.2f, 0);
 		feet.size = new Vector3(0.8f, 0.6f, 0.8f);
+		var wakeUp = animated.AddComponent<WakeUpByTrainSounds>();
+		wakeUp.wakeUpSource = Source(animated, "wakeUpByTrain");
+		wakeUp.wakeUpSource.playOnAwake = false;
+		foreach (string clip in new[] { "BobRunOverByTrain", "BobTrainHitLeft", "BobTrainHitRight" })
+			animated.animation.GetClip(clip).AddEvent(new AnimationEvent { time = 0.1f, functionName = "PlayWakeUpSound" });
 		bob.AddComponent<AudioSource>();
 		bob.AddComponent<EntityMovement>();
 		bob.GetComponent<EntityMovement>().entityHeight = BobHeight;
@@ -119,7 +125,10 @@ public static partial class Scenes
 		player.AddComponent<PlayerState>();
 		player.AddComponent<PlayerGravityHandler>();
 		var movement = player.AddComponent<PlayerRaycastMovement>();
-		movement.rotationPrefab = EngineHost.MakePrefab(new GameObject("RotationPlane")).transform;
+		movement.rotationPrefab = EngineHost.MakePrefab(Box("MouseRotationPlane", Vector3.zero, new Vector3(100, 0.01f, 100), 28, "Untagged")).transform;
+		GameObject safeZone = Box("SafeZone", position, new Vector3(0.8f, 1, 0.8f), 30, "SafeZone");
+		safeZone.collider.isTrigger = true;
+		safeZone.transform.parent = player.transform;
 		player.AddComponent<PlayerSanityCheck>();
 		var interaction = player.AddComponent<PlayerInteraction>();
 		interaction.placementMask = (1 << 2) | (1 << 9) | (1 << 11) | (1 << 27) | (1 << 28) | (1 << 30);
@@ -144,11 +153,12 @@ public static partial class Scenes
 
 	static void Bed(Vector3 position)
 	{
-		GameObject bed = Box("Bed", position + new Vector3(0, 0.5f, 0), Vector3.one, 0, "Bed");
+		GameObject bed = Box("Bed", position + new Vector3(0, 0.5f, 0), Vector3.one, 25, "Bed");
 		bed.collider.isTrigger = true;
 		bed.AddComponent<GoalTrigger>();
 		Animated(Child(bed, "BedModel05"), "BedDeforming");
-		Child(bed, "FallOnBedHead").transform.localPosition = new Vector3(0, 1f, 0);
+		// One unit above Bob's head as he stands in the bed's trigger, which he meets 0.4 before its foot.
+		Child(bed, "FallOnBedHead").transform.localPosition = new Vector3(-0.9f, 1.95f, 0);
 	}
 
 	static void Carriable(string name, Vector3 position)
@@ -163,8 +173,12 @@ public static partial class Scenes
 		GameObject plank = Box("Plank", position, new Vector3(1, 0.2f, 1), 8, "UsableObject");
 		plank.transform.localScale = new Vector3(1, 1, 4);
 		((BoxCollider)plank.collider).center = new Vector3(0, -0.4f, 0);
-		Child(plank, "WallIgnorer").AddComponent<BoxCollider>().isTrigger = true;
-		plank.transform.GetChild(0).tag = "IgnoreWalls";
+		// The wall ignorer covers the whole plank; placement rays pass its layer.
+		GameObject ignorer = Child(plank, "WallIgnorer");
+		ignorer.transform.localScale = Vector3.one;
+		ignorer.layer = 2;
+		ignorer.tag = "IgnoreWalls";
+		ignorer.AddComponent<BoxCollider>().isTrigger = true;
 		var model = Renderer("PlankModel", plank).gameObject.AddComponent<BoxCollider>();
 		model.center = new Vector3(0, -0.4f, 0);
 		model.size = new Vector3(1, 0.2f, 1);

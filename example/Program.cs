@@ -7,10 +7,11 @@ using UnityEngine;
 
 public static class Program
 {
-	public static void Main()
+	// The first scene is the build's first, or the one named by the first argument.
+	public static void Main(string[] args)
 	{
 		Scenes.Register();
-		EngineHost.LoadScene(Scenes.First);
+		EngineHost.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

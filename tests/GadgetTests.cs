@@ -49,7 +49,8 @@ public class GadgetTests
 		return ramp;
 	}
 
-	// The player holds "Mouse Move" with the mouse kept on the target until he is within half a cell of its x.
+	// The player holds "Mouse Move" with the mouse kept three cells beyond the target (off his safe zone) until he is
+	// within half a cell of its x.
 	static void WalkPlayerTo(Vector3 target, Action eachFrame)
 	{
 		Transform player = GameObject.FindWithTag("Player").transform;
@@ -57,7 +58,7 @@ public class GadgetTests
 		EngineHost.Hold("Mouse Move");
 		for (int frame = 0; frame < 120 && player.position.x < target.x - 0.5f; frame++)
 		{
-			Vector3 d = target - camera.transform.position;
+			Vector3 d = target + Vector3.right * 3 - camera.transform.position;
 			float x = Vector3.Dot(d, camera.transform.right) / (camera.orthographicSize * Screen.width / Screen.height);
 			float y = Vector3.Dot(d, camera.transform.up) / camera.orthographicSize;
 			EngineHost.SetMouse((x + 1) / 2 * Screen.width, (1 - y) / 2 * Screen.height);
@@ -149,7 +150,7 @@ public class GadgetTests
 		dog.transform.rotation = Quaternion.Euler(0, yaw, 0);
 	}
 
-	// A whale standing on the train's way (with rails along x at z = 1) and Bob's wake-up sound for the train clips.
+	// A whale standing on the train's way, with rails along x at z = 1.
 	static void Train(Vector3 whale, bool rails)
 	{
 		var train = new GameObject("Train");
@@ -158,13 +159,6 @@ public class GadgetTests
 		body.AddComponent<Rigidbody>().isKinematic = true;
 		body.AddComponent<TrainWhale>();
 		if (rails) Trigger("Rails", new Vector3(4, 0.05f, 1), new Vector3(9, 0.1f, 1), 25, "Untagged").AddComponent<RailBobCollider>().transform.parent = train.transform;
-		GameObject animated = GameObject.Find("bob-animated");
-		var wakeUp = animated.AddComponent<WakeUpByTrainSounds>();
-		wakeUp.wakeUpSource = animated.AddComponent<AudioSource>();
-		wakeUp.wakeUpSource.clip = Scenes.Sound("wakeUpByTrain");
-		wakeUp.wakeUpSource.playOnAwake = false;
-		foreach (string clip in new[] { "BobRunOverByTrain", "BobTrainHitLeft", "BobTrainHitRight" })
-			animated.animation.GetClip(clip).AddEvent(new AnimationEvent { time = 0.1f, functionName = "PlayWakeUpSound" });
 	}
 
 	static AudioSource WakeUpSound { get { return GameObject.Find("bob-animated").GetComponent<WakeUpByTrainSounds>().wakeUpSource; } }
@@ -308,12 +302,14 @@ public class GadgetTests
 	}
 
 	[Fact]
-	public void LandingFromATrampolineWithoutAPillowKillsBob()
+	public void LandingFromATrampolineWithoutAPillowKillsBobAndTheGameIsOver()
 	{
 		Play("Trampoline without pillow test", new Vector3(4, 0, -2), 0, () => Trampoline(new Vector3(4, 0, -1), new Vector3(4, 0, 2), false));
 		Assert.True(Game.RunUntil(() => Is(SleepwalkerState.State.Dead), 2f));
 		Assert.Equal(new Vector2(4, 2), new Vector2(Bob.position.x, Bob.position.z));
 		Assert.True(Is(WorldState.State.Losing));
+		Assert.True(BobAnimation.IsPlaying("BobWakeUpFall"));
+		Assert.True(Game.RunUntil(() => Is(WorldState.State.GameOver), 5f));
 	}
 
 	[Fact]

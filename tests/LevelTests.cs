@@ -50,11 +50,12 @@ public class LevelTests
 	{
 		Game.Level(1);
 		Assert.True(Game.RunUntil(() => WorldState.CurrentState == WorldState.State.YouWin, 20f));
+		Assert.Equal(WorldState.SubState.NonDestructive, WorldState.CurrentSubState);
 		Assert.True(bedAnimationPlaying());
 		Assert.True(LevelInformation.GetLevel(1, 1).IsCompleted);
 		Assert.True(Game.RunUntil(() => PlayerState.CurrentState == PlayerState.State.Despawning, 3f));
 		Assert.True(Game.RunUntil(() => Game.Drawn(LocalizationManager.GetStringResource("NextDream")) != null, 3f));
-		Assert.Equal(GameObject.Find("FallOnBedHead").transform.position - Vector3.up, Player.position);
+		Assert.True(Vector3.Distance(new Vector3(Bob.position.x, Bob.collider.bounds.max.y, Bob.position.z), Player.position) < 0.1f);
 		Game.Click(Game.Drawn(LocalizationManager.GetStringResource("NextDream")));
 		Assert.Equal(WorldState.State.FadeOut, WorldState.CurrentState);
 		Assert.True(Game.RunUntil(() => Application.loadedLevelName == "fall_asleep", 3f));

@@ -63,7 +63,7 @@ public class PlayTests
 		EngineHost.Hold("Mouse Move");
 		Assert.True(Game.RunUntil(() =>
 		{
-			Mouse(target + (target - Player.position).normalized * 2f);
+			Mouse(target + Flat(target - Player.position).normalized * 3f);
 			return Flat(Player.position, target) < 0.1f;
 		}, 5f));
 		EngineHost.Release("Mouse Move");
@@ -111,15 +111,17 @@ public class PlayTests
 		Start(Calm);
 		Animation animation = GameObject.Find("KatSubBobAnimation11").animation;
 		Vector3 start = Player.position, target = new Vector3(2, 0, -2);
-		Mouse(target);
+		Mouse(target + Vector3.up * start.y);
 		EngineHost.RunFrame();
 		Assert.Equal(start, Player.position);
-		Assert.True(Vector3.Angle(Player.forward, target - start) < 1f);
+		Assert.True(Vector3.Angle(Player.forward, Flat(target - start)) < 1f);
+		Mouse(target);
 		EngineHost.Hold("Mouse Move");
 		EngineHost.Run(0.5f);
 		Assert.Equal(PlayerState.State.Walking, PlayerState.CurrentState);
 		Assert.True(animation.IsPlaying("Subobwalk4legs"));
 		Assert.Equal(2f, Vector3.Distance(start, Player.position), 1);
+		Assert.Equal(start.y, Player.position.y, 1);
 		Assert.True(Vector3.Angle(Flat(Player.position - start), Flat(target - start)) < 5f);
 		EngineHost.Release("Mouse Move");
 		EngineHost.Run(0.3f);
@@ -240,7 +242,7 @@ public class PlayTests
 	[Fact]
 	public void DangerousRouteTurnsLightsAndBackgroundToDangerAndBlockingItTurnsThemBack()
 	{
-		Start(Calm, Loop);
+		Start(Calm, Void, Loop);
 		Light light1 = GameObject.Find("Directional light 1").light;
 		Material eye = GameObject.Find("bg_eye_open/Cube").renderer.material;
 		EngineHost.Run(1f);
@@ -272,6 +274,12 @@ public class PlayTests
 		Frames(3);
 		Assert.Equal(PlayerState.InteractingState.PickedUp, PlayerState.CurrentInteractingState);
 		Assert.Equal(Player, Box.parent);
+		// A cell of the plank.
+		WalkTo(-2, 1);
+		Assert.Equal("GhostRed", ghost.renderer.sharedMaterial.name);
+		EngineHost.Press("Interact");
+		Frames(3);
+		Assert.Equal(Player, Box.parent);
 		WalkTo(0, 1);
 		Assert.Equal("GhostGreen", ghost.renderer.sharedMaterial.name);
 	}
@@ -279,7 +287,7 @@ public class PlayTests
 	[Fact]
 	public void PlayerStandsStillWithTheMouseOnItsSafeZoneOrOnAHudButton()
 	{
-		Start(Void, () => Scenes.Box("SafeZone", Player.position, new Vector3(0.8f, 1, 0.8f), 30, "SafeZone").transform.parent = Player);
+		Start(Void);
 		Assert.True(Game.RunUntil(() => WorldState.CurrentState == WorldState.State.Playing, 3f));
 		Vector3 start = Player.position;
 		EngineHost.Hold("Mouse Move");
@@ -297,18 +305,15 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void PlayerWalkingBelowMinimumYReloadsTheLevel()
+	public void PlayerWalkingOffTheFloorsEdgeFallsAndBelowMinimumYReloadsTheLevel()
 	{
-		Start(Calm, () =>
-		{
-			GameObject.Find("MouseMovePlane").transform.position = new Vector3(0, -5, 0);
-			Player.GetComponent<PlayerSanityCheck>().minimumY = 0f;
-		});
+		Start(Calm);
 		GameObject hud = GameObject.Find("HUD");
 		EngineHost.Hold("Mouse Move");
-		Mouse(new Vector3(3, -5, 3));
-		Assert.True(Game.RunUntil(() => !hud, 3f));
+		Mouse(new Vector3(-1, 0, -6));
+		Assert.True(Game.RunUntil(() => Player.position.y < 0f, 3f));
 		EngineHost.Release("Mouse Move");
+		Assert.True(Game.RunUntil(() => !hud, 5f));
 		Assert.Equal("1 - Level 1", Application.loadedLevelName);
 		Assert.Equal(WorldState.State.FadeIn, WorldState.CurrentState);
 	}

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine: colliders and Rigidbody. Colliders are world-space axis-aligned boxes; forces change a
-// body's velocity once a frame, and bodies move and fall with it (Physics.ApplyGravity), with no solver.
+// body's velocity once a frame, and bodies move and fall with it (Physics.MoveBodies), with no solver.
 namespace UnityEngine
 {
 	public class Collider : Component

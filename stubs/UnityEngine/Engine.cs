@@ -145,7 +145,7 @@ namespace UnityEngine
 
 			foreach (MonoBehaviour b in Behaviours(true))
 				if (b.awoken && !b.started) { b.started = true; Call(b, "Start", null); }
-			if (Time.timeScale > 0f) { Message("FixedUpdate"); Physics.ApplyGravity(Time.deltaTime); }
+			if (Time.timeScale > 0f) { Message("FixedUpdate"); Physics.MoveBodies(Time.deltaTime); }
 			Physics.UpdateTriggers();
 			MouseOver();
 			Message("Update");

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Physics (raycasts, trigger contacts and plain gravity over colliders as axis-aligned boxes), RaycastHit and LayerMask.
+// Stand-in for Unity's engine: Physics (raycasts, trigger contacts and plain body motion over colliders as axis-aligned boxes), RaycastHit and LayerMask.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,29 +87,58 @@ namespace UnityEngine
 			return Engine.SceneObjects().Where(g => g.active).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed);
 		}
 
-		// Once a frame after FixedUpdate: plain gravity, not a solver. A body that is not kinematic and uses gravity falls
-		// until one of its solid colliders rests on the first solid collider below that collider's center (its own aside).
-		internal static void ApplyGravity(float deltaTime)
+		// Once a frame after FixedUpdate: plain motion, not a solver. A body that is not kinematic moves with its velocity,
+		// Physics.gravity added where it uses gravity. Along each axis its solid colliders stop at the first solid collider
+		// ahead of their center (its own aside); one sunk into the ground below its center is lifted onto it, and ground it
+		// rests on holds it with Unity's default friction.
+		internal static void MoveBodies(float deltaTime)
 		{
+			const float friction = 0.6f;
 			Collider[] solid = Colliders().Where(c => !c.isTrigger).ToArray();
-			foreach (Rigidbody body in Engine.SceneObjects().Where(g => g.active).Select(g => g.rigidbody).Where(r => r != null && !r.isKinematic && r.useGravity).ToArray())
+			foreach (Rigidbody body in Engine.SceneObjects().Where(g => g.active).Select(g => g.rigidbody).Where(r => r != null && !r.isKinematic).ToArray())
 			{
-				body.velocity += gravity * deltaTime;
-				float drop = body.velocity.y * deltaTime, rest = float.NegativeInfinity;
-				foreach (Collider own in solid.Where(c => c.attachedRigidbody == body))
+				if (body.useGravity) body.velocity += gravity * deltaTime;
+				foreach (int axis in new[] { 1, 0, 2 })
 				{
-					Bounds b = own.bounds;
-					foreach (Collider other in solid)
+					float move = body.velocity[axis] * deltaTime, low = float.NegativeInfinity, high = float.PositiveInfinity;
+					foreach (Collider own in solid.Where(c => c.attachedRigidbody == body))
 					{
-						Bounds o = other.bounds;
-						if (other.attachedRigidbody != body && !Ignored(own.gameObject.layer, other.gameObject.layer) && o.max.y <= b.center.y
-							&& o.min.x < b.max.x && b.min.x < o.max.x && o.min.z < b.max.z && b.min.z < o.max.z)
-							rest = Mathf.Max(rest, o.max.y - b.min.y);
+						Bounds b = own.bounds;
+						foreach (Collider other in solid)
+						{
+							Bounds o = other.bounds;
+							if (other.attachedRigidbody == body || Ignored(own.gameObject.layer, other.gameObject.layer) || !Across(b, o, axis)) continue;
+							if (o.max[axis] <= b.center[axis]) low = Mathf.Max(low, o.max[axis] - b.min[axis]);
+							else if (o.min[axis] >= b.center[axis]) high = Mathf.Min(high, o.min[axis] - b.max[axis]);
+						}
 					}
+					high = Mathf.Max(high, 0f);
+					if (axis != 1) low = Mathf.Min(low, 0f);
+					if (move <= low || move >= high)
+					{
+						if (move <= low && axis == 1)
+						{
+							Vector3 slide = new Vector3(body.velocity.x, 0f, body.velocity.z);
+							float speed = slide.magnitude;
+							if (speed > 0f) slide *= Mathf.Max(0f, speed - friction * Mathf.Abs(body.velocity.y)) / speed;
+							body.velocity = slide;
+						}
+						move = move <= low ? low : high;
+						body.velocity[axis] = 0f;
+					}
+					Vector3 step = Vector3.zero;
+					step[axis] = move;
+					body.transform.position += step;
 				}
-				if (drop <= rest) { drop = rest; body.velocity.y = 0f; }
-				body.transform.position += new Vector3(body.velocity.x * deltaTime, drop, body.velocity.z * deltaTime);
 			}
+		}
+
+		// Whether two boxes overlap on the axes other than the given one.
+		static bool Across(Bounds a, Bounds b, int axis)
+		{
+			for (int i = 0; i < 3; i++)
+				if (i != axis && (a.min[i] >= b.max[i] || b.min[i] >= a.max[i])) return false;
+			return true;
 		}
 
 		static Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>();

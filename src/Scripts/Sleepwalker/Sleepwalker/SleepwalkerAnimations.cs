@@ -119,7 +119,7 @@ public class SleepwalkerAnimations : Script
            
 
 			case PlayBobAnimationEventArgs.AnimationType.JumpedToDeath:
-				break;
+				goto case PlayBobAnimationEventArgs.AnimationType.FallingToDeath;
             case PlayBobAnimationEventArgs.AnimationType.RunOverByTrain:
                 cachedBobAni.Play("BobRunOverByTrain");
                 foreach (AnimationState item in cachedBobAni)
