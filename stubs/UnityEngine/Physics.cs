@@ -98,31 +98,32 @@ namespace UnityEngine
 			foreach (Rigidbody body in Engine.SceneObjects().Where(g => g.active).Select(g => g.rigidbody).Where(r => r != null && !r.isKinematic).ToArray())
 			{
 				if (body.useGravity) body.velocity += gravity * deltaTime;
+				Collider[] owned = solid.Where(c => c.attachedRigidbody == body).ToArray(), others = solid.Except(owned).ToArray();
 				foreach (int axis in new[] { 1, 0, 2 })
 				{
 					float move = body.velocity[axis] * deltaTime, low = float.NegativeInfinity, high = float.PositiveInfinity;
-					foreach (Collider own in solid.Where(c => c.attachedRigidbody == body))
+					foreach (Collider own in owned)
 					{
 						Bounds b = own.bounds;
-						foreach (Collider other in solid)
+						foreach (Collider other in others)
 						{
 							Bounds o = other.bounds;
-							if (other.attachedRigidbody == body || Ignored(own.gameObject.layer, other.gameObject.layer) || !Across(b, o, axis)) continue;
+							if (Ignored(own.gameObject.layer, other.gameObject.layer) || !Across(b, o, axis)) continue;
 							if (o.max[axis] <= b.center[axis]) low = Mathf.Max(low, o.max[axis] - b.min[axis]);
 							else if (o.min[axis] >= b.center[axis]) high = Mathf.Min(high, o.min[axis] - b.max[axis]);
 						}
 					}
 					high = Mathf.Max(high, 0f);
 					if (axis != 1) low = Mathf.Min(low, 0f);
+					if (move <= low && axis == 1)
+					{
+						Vector3 slide = new Vector3(body.velocity.x, 0f, body.velocity.z);
+						float speed = slide.magnitude;
+						if (speed > 0f) slide *= Mathf.Max(0f, speed - friction * Mathf.Abs(body.velocity.y)) / speed;
+						body.velocity = slide;
+					}
 					if (move <= low || move >= high)
 					{
-						if (move <= low && axis == 1)
-						{
-							Vector3 slide = new Vector3(body.velocity.x, 0f, body.velocity.z);
-							float speed = slide.magnitude;
-							if (speed > 0f) slide *= Mathf.Max(0f, speed - friction * Mathf.Abs(body.velocity.y)) / speed;
-							body.velocity = slide;
-						}
 						move = move <= low ? low : high;
 						body.velocity[axis] = 0f;
 					}
