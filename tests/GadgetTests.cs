@@ -215,6 +215,37 @@ public class GadgetTests
 	}
 
 	[Fact]
+	public void ADisabledFanLetsBobWalkThroughItsAir()
+	{
+		FanBlower fan = null;
+		Play("Disabled fan test", new Vector3(4, 0, -2), 0, () => fan = Fan(new Vector3(3, 0.5f, 0), 90, 1));
+		fan.DisableFan();
+		bool blown = false;
+		Assert.True(Game.RunUntil(() =>
+		{
+			blown |= Is(SleepwalkerState.State.BeingBlown);
+			return Bob.position.z > 1f;
+		}, 3f));
+		Assert.False(blown);
+		Assert.Equal(4f, Bob.position.x);
+	}
+
+	[Fact]
+	public void AFanBlowingBobOntoATrampolineJumpsHimToItsTargetWhereHeWalksOn()
+	{
+		Play("Fan onto trampoline test", new Vector3(4, 0, -2), 0, () =>
+		{
+			Fan(new Vector3(3, 0.5f, 0), 90, 1);
+			Trampoline(new Vector3(5, 0, 0), new Vector3(5, 0, 2), true);
+		});
+		Assert.True(Game.RunUntil(() => Is(SleepwalkerState.State.Jumping), 3f));
+		Assert.True(Game.RunUntil(() => !Is(SleepwalkerState.State.Jumping), 2f));
+		Assert.Equal(new Vector2(5, 2), new Vector2(Bob.position.x, Bob.position.z));
+		EngineHost.Run(0.3f);
+		Assert.True(Is(SleepwalkerState.State.Walking) && Bob.position.z > 2.5f);
+	}
+
+	[Fact]
 	public void TrampolineJumpsBobInAnArcToItsTargetWhereAPillowLetsHimWalkOn()
 	{
 		Play("Trampoline test", new Vector3(4, 0, -2), 0, () => Trampoline(new Vector3(4, 0, -1), new Vector3(4, 0, 2), true));
@@ -312,16 +343,28 @@ public class GadgetTests
 		Assert.True(Game.RunUntil(() => Is(WorldState.State.GameOver), 5f));
 	}
 
-	[Fact]
-	public void APortalWhoseLinkedOneIsBlockedTurnsBobAsAWallDoes()
+	// A portal whose linked one is blocked, or that has none, turns Bob as a wall does, with no error logged.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void APortalWhoseLinkedOneIsBlockedOrMissingTurnsBobAsAWallDoes(bool linked)
 	{
-		Play("Blocked portal test", new Vector3(4, 0, -2), 0, () =>
+		var log = new System.IO.StringWriter();
+		System.IO.TextWriter error = Console.Error;
+		Console.SetError(log);
+		try
 		{
-			LinkedPortals();
-			Scenes.Box("Crate", new Vector3(2, 0.5f, -1), Vector3.one, 8, "SolidObject");
-		});
-		Assert.True(Game.RunUntil(() => Bob.position.x > 4.5f, 2f));
+			Play("Blocked portal test " + linked, new Vector3(4, 0, -2), 0, () =>
+			{
+				if (!linked) Portal(new Vector3(4, Scenes.BobHeight, 0.5f), 180);
+				else LinkedPortals();
+				Scenes.Box("Crate", new Vector3(2, 0.5f, -1), Vector3.one, 8, "SolidObject");
+			});
+			Assert.True(Game.RunUntil(() => Bob.position.x > 4.5f, 2f));
+		}
+		finally { Console.SetError(error); }
 		Assert.Equal(0f, Bob.position.z);
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	[Fact]
@@ -368,6 +411,12 @@ public class GadgetTests
 		Assert.Equal(2, walled.CurrentRange);
 		Assert.Equal(4, blownBack.SolidObjectRange);
 		Assert.Equal(2, blownBack.CurrentRange);
+	}
+
+	[Fact]
+	public void HalfGridSnappingGoesToTheNearestHalfCell()
+	{
+		Assert.True(Grid.GetNearestHalfGridPosition(new Vector3(1.3f, 0.2f, -0.9f)) == new Vector3(1.5f, 0.2f, -0.5f));
 	}
 
 	[Fact]

@@ -262,6 +262,13 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void RoutePreviewKeepsToBobsFacingWhenItsAngleIsJustShortOfAnAxis()
+	{
+		Start(Calm, () => GameObject.Find("Sleepwalker").transform.Find("Model").localRotation = Quaternion.Euler(0, 0.01f, 0));
+		Assert.Equal(WorldState.SubState.NonDestructive, WorldState.CurrentSubState);
+	}
+
+	[Fact]
 	public void PlacementGhostIsRedOverABlockedCellWhereInteractKeepsTheBoxAndGreenOverFreeFloor()
 	{
 		Start(Calm);

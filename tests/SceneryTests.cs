@@ -120,6 +120,8 @@ public class SceneryTests
 		Assert.Equal(-100f, GameObject.Find("Bob").transform.position.y);
 		Assert.True(GameObject.Find("Lid").animation.isPlaying);
 		Assert.True(GameObject.Find("Manhole").audio.isPlaying);
+		EngineHost.Run(1.5f);
+		Assert.False(GameObject.Find("Lid").animation.isPlaying);
 	}
 
 	[Fact]
@@ -166,7 +168,7 @@ public class SceneryTests
 		var fence = Meshes("Fence", "Post1", "Post2").AddComponent<MeshCombiner>();
 		fence.meshName = "FenceMesh";
 		fence.destroy = MeshCombiner.Destoy.GameObjects;
-		var roof = Meshes("Roof", "RoofTileCenterLight", "RoofTileEdgeLight", "RoofTileCornerDark").AddComponent<TileCombiner>();
+		var roof = Meshes("Roof", "RoofTileCenterLight", "RoofTileEdgeLight", "RoofTileCornerDark", "Chimney").AddComponent<TileCombiner>();
 		roof.lightMaterial = new Material { name = "light" };
 		roof.darkMaterial = new Material { name = "dark" };
 	}
@@ -202,6 +204,7 @@ public class SceneryTests
 		Assert.Equal(3, CombinedMesh("DarkTiles", "dark").vertices.Length);
 		Assert.False(GameObject.Find("DarkTiles").renderer.castShadows);
 		Assert.Null(GameObject.Find("RoofTileCenterLight"));
+		Assert.NotNull(GameObject.Find("Chimney").GetComponent<MeshFilter>());
 	}
 
 	static void Jump()

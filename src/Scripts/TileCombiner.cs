@@ -92,7 +92,8 @@ public class TileCombiner : Script
         {
             foreach (MeshFilter mf in meshFilters)
             {
-                GameObject.Destroy(mf.gameObject);
+                if (!mf.gameObject.active)
+                    GameObject.Destroy(mf.gameObject);
             }
         }
     }

@@ -267,6 +267,7 @@ public class EntityMovement : Script
                             StartWindSound();
                             break;
                         case EntityMovementStates.SubState.AboutToJump:
+                            state.CurrentSubState = EntityMovementStates.SubState.None;
                             state.CurrentState = EntityMovementStates.State.Jumping;
 
                             StopWindSound();

@@ -80,6 +80,7 @@ public class FanBlower : Script
 
     void CalculateAll()
     {
+        BlowDirection = Grid.GetNearestGridDirection(Transform.forward);
         CalculateSolidObjectRange();
         CalculateOuterBoxCollider();
         CalculateOtherFanRange();
@@ -139,7 +140,8 @@ public class FanBlower : Script
 
     void Update()
     {
-        CalculateAll();
+        if (fanEnabled)
+            CalculateAll();
 
         if (!hasStarted)
         {
@@ -168,14 +170,16 @@ public class FanBlower : Script
         }
 
         int oldRange = CurrentRange;
+        int oldSolidObjectRange = SolidObjectRange;
         CurrentRange = 0;
 
         SolidObjectRange = 0;
         CalculateOuterBoxCollider();
+        CalculateAirBoxCollider();
         CalculateOtherFanRange();
 
         CurrentRange = oldRange;
-        SolidObjectRange = (int) solidObjectLayer;
+        SolidObjectRange = oldSolidObjectRange;
         fanEnabled = false;
     }
 

@@ -74,9 +74,9 @@ public static class Grid
     public static Vector3 GetNearestHalfGridPosition(Vector3 position)
     {
         Vector3 halfWholePosition = new Vector3(
-                                            Mathf.Round(position.x / GRID_SIZE + HALF_GRID_SIZE - HALF_GRID_SIZE) * GRID_SIZE,
+                                            (Mathf.Round(position.x / GRID_SIZE + HALF_GRID_SIZE) - HALF_GRID_SIZE) * GRID_SIZE,
                                             position.y,
-                                            Mathf.Round(position.z / GRID_SIZE + HALF_GRID_SIZE - HALF_GRID_SIZE) * GRID_SIZE
+                                            (Mathf.Round(position.z / GRID_SIZE + HALF_GRID_SIZE) - HALF_GRID_SIZE) * GRID_SIZE
                                            );
 
         return halfWholePosition;

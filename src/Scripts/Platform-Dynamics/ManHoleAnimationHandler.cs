@@ -17,6 +17,7 @@ public class ManHoleAnimationHandler : Script
     {
         if (playAnimation && !Animation.isPlaying)
         {
+            playAnimation = false;
             Animation.Play();
             Transform.GetTopLevelTransform().audio.Play();
         }

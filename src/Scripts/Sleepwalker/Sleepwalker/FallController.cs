@@ -118,6 +118,7 @@ public class FallController : Script
                 cachedEntityMovement.moves = false;
                 snapStartPos = new Vector2(Transform.position.x, Transform.position.z);
                 snapEndPos = new Vector2(Grid.GetNearestWholeGridPosition(transform.position).x, Grid.GetNearestWholeGridPosition(transform.position).z);
+                SnapLerpT = 0;
                 SleepwalkerState.SetState(SleepwalkerState.State.Falling);
                 cachedEntityMovement.state.CurrentState = EntityMovementStates.State.Falling;
                 deathTimerStart = Time.time;

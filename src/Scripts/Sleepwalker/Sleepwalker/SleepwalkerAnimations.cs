@@ -76,7 +76,6 @@ public class SleepwalkerAnimations : Script
             }
 
         }
-		FallController.PlayAnimation += AnimationEventHandler;
     }
 
     void Update()

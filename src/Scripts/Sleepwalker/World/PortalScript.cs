@@ -49,7 +49,7 @@ public class PortalScript : Script
 	
 	void OnTriggerEnter(Collider collider) {
 		GameObject o = collider.GetTopLevelTransform().gameObject;
-		if(!gameObjects.Contains(o) && !linkedPortalScript.gameObjects.Contains(o))
+		if(HasLink && !gameObjects.Contains(o) && !linkedPortalScript.gameObjects.Contains(o))
 		{
 			gameObjects.Add(o);
 		}
@@ -118,6 +118,10 @@ public class PortalScript : Script
 		{
 			eM.MoveDirection = linkedTransform.forward;
 		}
+	}
+
+	void OnDestroy() {
+		renderTexture.Release();
 	}
 
 	private RenderTexture CreateTexture() {

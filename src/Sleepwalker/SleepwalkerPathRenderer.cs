@@ -147,7 +147,7 @@ public class SleepwalkerPathRenderer : Script {
 	
 	private void RoundVector( ref Vector3 vector) {
 		float angle = Mathf.Atan2(vector.z, vector.x)* Mathf.Rad2Deg;
-		angle = (int)(angle/90)*90;
+		angle = (int)(angle/90 + Mathf.Sign(angle)*0.001f)*90; // float error just short of an axis still counts as on it
 		angle *= Mathf.Deg2Rad;
 		vector.x = Mathf.Cos(angle);
 		vector.z = Mathf.Sin(angle);
