@@ -180,7 +180,7 @@ public class CameraScript : Script {
 		Vector3 target = fallOnBedHeadTrans.position;
 		
 		Transform.position = 
-		Vector3.Slerp(Transform.position, target + positionOffset, cameraSpeed);
+		Vector3.Slerp(Transform.position, target + positionOffset, cameraSpeed * Time.deltaTime);
 		
 		if(Camera.orthographicSize > outroHeadZoomTarget)
 		{

@@ -71,7 +71,7 @@ public class WinCamera : MonoBehaviour {
 				endTime = Time.time + secondsToFullSleep;
 			}
 			
-			if(endTime >= lastTime)
+			if(endTime > lastTime - Time.deltaTime)
 			{
 				float lerp = (lastTime - (endTime - secondsToFullSleep))/secondsToFullSleep;
 				

@@ -177,5 +177,12 @@ public class QualityTests
 		Assert.False(GameObject.Find("Door").audio.isPlaying);
 		EngineHost.Run(0.8f);
 		Assert.True(GameObject.Find("Door").audio.isPlaying);
+		float pitch = 0;
+		for (int i = 0; i < 240; i++)
+		{
+			EngineHost.RunFrame();
+			pitch = Mathf.Max(pitch, steps.Max(s => s.pitch));
+		}
+		Assert.InRange(pitch, 1f, 1.2f);
 	}
 }

@@ -42,6 +42,9 @@ public class TutorialTests
 		a.subtitleName = "NextDream";
 		a.highlightTargets = new[] { GameObject.Find("Box") };
 		var b = Tutorial("TutorialB", true, WorldState.State.PrePlay);
+		var lift = GameObject.Find("Box").AddComponent<TutorialLiftStateChanger>();
+		lift.destroyOnPlace = false;
+		lift.onPlaceSpawnTutorial = Tutorial("TutorialE").gameObject;
 		var jafar = Obj("Jafar").AddComponent<PlayJafarVoice>();
 		jafar.firstTutorial = Tutorial("TutorialC").gameObject;
 		jafar.secondTutorial = Tutorial("TutorialD").gameObject;
@@ -88,5 +91,17 @@ public class TutorialTests
 		Assert.Equal(WorldState.State.PrePlay, WorldState.CurrentState);
 		Assert.Null(GameObject.Find("Sticker"));
 		Assert.Equal(!LevelSelection.fallAsleepSoundPlayed, GameObject.Find("TutorialC").GetComponent<Tutorial>().isLoaded);
+	}
+
+	[Fact]
+	public void PlacingALiftedBlockBackQueuesItsTutorialOnce()
+	{
+		Game.Load("Tutorials");
+		Transform box = GameObject.Find("Box").transform;
+		EngineHost.RunFrame();
+		box.position += Vector3.up;
+		EngineHost.RunFrame();
+		box.position -= Vector3.up;
+		Assert.True(Game.RunUntil(() => !TutorialManager.Instance.HasTutorials, 15f));
 	}
 }

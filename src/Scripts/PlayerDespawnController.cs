@@ -60,7 +60,7 @@ public class PlayerDespawnController : Script
 
             t += spawAniSpeed * Time.deltaTime;
 
-            Transform.LookAt(new Vector3(end.x, 0, end.z), Vector3.up); // face the jump target
+            Transform.LookAt(new Vector3(end.x, Transform.position.y, end.z), Vector3.up); // face the jump target
             if (t >= 1)
             {
                 t = 1;

@@ -29,7 +29,7 @@ public class AnimationEvents : Script
             if (!Audio.isPlaying)
             {
                 Audio.clip = stepSounds[random.Next(stepSounds.Length)];
-                Audio.pitch = startingPitch + random.Next(3);
+                Audio.pitch = startingPitch + random.Next(3) / 10.0f;
                 Audio.volume = startingVolume - startingVolume * ((random.Next(21)) / 100.0f);
                 Audio.Play();
             }
@@ -37,7 +37,7 @@ public class AnimationEvents : Script
             {
 
                 secondaryAudioSource.clip = stepSounds[random.Next(stepSounds.Length)];
-                secondaryAudioSource.pitch = startingPitch + random.Next(3);
+                secondaryAudioSource.pitch = startingPitch + random.Next(3) / 10.0f;
                 secondaryAudioSource.volume = startingVolume - startingVolume * ((random.Next(21)) / 100.0f);
                 secondaryAudioSource.Play();
             }

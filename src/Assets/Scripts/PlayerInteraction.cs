@@ -192,6 +192,10 @@ public class PlayerInteraction : Script {
                     ResetPreviousHighlight();
                     HighlightCurrentTarget();
                 }
+                else
+                {
+                    ResetPreviousHighlight();
+                }
             }
             else
             {

@@ -64,6 +64,9 @@ public class FPSCounter : Script
 
     void Update()
     {
+        if (Time.deltaTime == 0)
+            return;
+
         timeleft -= Time.deltaTime;
         averageTimeLeft -= Time.deltaTime;
 

@@ -170,7 +170,7 @@ public class LevelSelection
                 throw e;
             }
 
-            while (reader.Read() && fetchWorldTags)
+            while (fetchWorldTags && reader.Read())
             {
                 if (reader.NodeType == XmlNodeType.Element && reader.Name.ToUpper() == LEVEL)
                 {

@@ -82,7 +82,7 @@ public class IngameMenu : Script
 
 	float GetButtonBottom(bool isMenu)
 	{
-		float result = Mathf.Max(new float[]{resumeSize.y,skipSize.y,mainMenuSize.y});
+		float result = Mathf.Max(new float[]{retrySize.y,skipSize.y,mainMenuSize.y});
 		if (isMenu)
 		{
 			result = Mathf.Max(result,fullScreenSize.y);

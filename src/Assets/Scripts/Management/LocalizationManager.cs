@@ -568,8 +568,9 @@ public partial class LocalizationManager
 					resource.LoadAll(true);
 			}
 		}
-		catch (Exception)
+		catch (Exception e)
 		{
+			Debug.LogError(e);
 		}
 	}
 	

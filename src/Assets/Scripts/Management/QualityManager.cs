@@ -62,7 +62,7 @@ public class QualityManager : Script
 				IncreaseQuality();
 
 
-			if (show)
+			if (show && guiText != null)
 				guiText.text = "Toggle Debug Info (1)\n"
 					+ "Bloom (2): " + bloom.enabled
 					+ "\nNoise (3): " + noise.enabled
@@ -73,7 +73,7 @@ public class QualityManager : Script
 					+ "\n\tAnisotropic Filtering: " + QualitySettings.anisotropicFiltering
 					+ "\n\tPixel Light Count: " + QualitySettings.pixelLightCount
 					+ "\n\tV-Sync Count: " + QualitySettings.vSyncCount;
-			else
+			else if (guiText != null)
 				guiText.text = string.Empty;
 		}
 	}

@@ -100,6 +100,7 @@ public class TutorialLiftStateChanger : Script
     {
         if (hasBeenLifted && Mathf.Approximately(originalHeight, transform.position.y))
         {
+            hasBeenLifted = false;
 
             if (killLiftTutorialOnPlace && liftTutorial != null)
             {
