@@ -356,8 +356,8 @@ public class GadgetTests
 		{
 			Play("Blocked portal test " + linked, new Vector3(4, 0, -2), 0, () =>
 			{
-				if (!linked) Portal(new Vector3(4, Scenes.BobHeight, 0.5f), 180);
-				else LinkedPortals();
+				if (linked) LinkedPortals();
+				else Portal(new Vector3(4, Scenes.BobHeight, 0.5f), 180);
 				Scenes.Box("Crate", new Vector3(2, 0.5f, -1), Vector3.one, 8, "SolidObject");
 			});
 			Assert.True(Game.RunUntil(() => Bob.position.x > 4.5f, 2f));
