@@ -7,7 +7,7 @@ public class DoorOpener : Script
     bool open;
     BoxCollider doorCollider;
     public event EventHandler<PlayDoorAnimationEventArgs> PlayAnimation;
-    Animation Animation;
+    Animation doorAnimation;
     public AudioClip bedMusic;
     public string[] soundsNotToFade;
     bool audioSourcesFound = false;
@@ -19,7 +19,7 @@ public class DoorOpener : Script
         Transform model = Transform.FindChild("Model");
         doorCollider = model.GetComponent<BoxCollider>();
 
-        Animation = model.FindChild("DoorModel").GetComponent<Animation>();
+        doorAnimation = model.FindChild("DoorModel").GetComponent<Animation>();
         audioSourcesFound = false;
         fadeOutSounds = false;
     }

@@ -231,10 +231,10 @@ public class EntityMovement : Script
                 switch (state.CurrentSubSubState)
                 {
                     case EntityMovementStates.SubSubState.AboutToBeTurned:
-                        float regularMovementDistance = Transform.position.XZSquareMagnitude(blowMovement);
+                        float blowMovementDistance = Transform.position.XZSquareMagnitude(blowMovement);
                         float distance = Transform.position.XZSquareMagnitude(currentGloveInformation.StartPosition);
 
-                        if (distance <= regularMovementDistance)
+                        if (distance <= blowMovementDistance)
                         {
                             MoveDirection = currentGloveInformation.Direction.GetNearestGridDirection();
 
@@ -286,10 +286,10 @@ public class EntityMovement : Script
                 switch (state.CurrentSubSubState)
                 {
                     case EntityMovementStates.SubSubState.AboutToBeTurned:
-                        float regularMovementDistance = Transform.position.XZSquareMagnitude(jumpMovement);
+                        float jumpMovementDistance = Transform.position.XZSquareMagnitude(jumpMovement);
                         float distance = Transform.position.XZSquareMagnitude(currentGloveInformation.StartPosition);
 
-                        if (distance <= regularMovementDistance)
+                        if (distance <= jumpMovementDistance)
                         {
                             SnapToGrid();
                             MoveDirection = currentGloveInformation.Direction.GetNearestGridDirection();
@@ -474,10 +474,10 @@ public class EntityMovement : Script
         else {
             index = (directions.IndexOf(MoveDirection) + 1) % directions.Length;
         }
-        var opposite = MoveDirection;
+        var previousDirection = MoveDirection;
         MoveDirection = directions[index];
 
-        Transform.SnapWholePosition(-opposite);
+        Transform.SnapWholePosition(-previousDirection);
     }
 
     public void SetInstantMoveDirection(Vector3 moveDirection)

@@ -227,11 +227,9 @@ public class PlayerInteraction : Script {
                 originalColors[j] = renderers[j].material.color;
             }
 
-            Color[] oldColor = originalColors;
-
             for (int i = 0; i < originalColors.Length; i++)
             {
-                renderers[i].material.color = oldColor[i] + new Color(lightStrength, lightStrength, lightStrength);
+                renderers[i].material.color = originalColors[i] + new Color(lightStrength, lightStrength, lightStrength);
             }
         }
         
@@ -371,8 +369,6 @@ public class PlayerInteraction : Script {
     {
         if (objectInFront != null && objectInFront.transform.parent != null)
         {
-            Vector3 force = objectInFront.transform.position;
-
             objectInFront.transform.position = Vector3.Slerp(
                 objectInFront.transform.position, appleDummy.position + appleDummy.forward * 0.45f, 0.2f);
 
@@ -1023,8 +1019,6 @@ public class PlayerInteraction : Script {
 
             ghostCollider.size = new Vector3(20f, 18f, 20f);
         }
-
-        Color color = Color.green;
 
         if (placeCheck)
         {

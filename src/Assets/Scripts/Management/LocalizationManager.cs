@@ -118,13 +118,13 @@ public partial class LocalizationManager
 		private Texture2D GetTexture(Language language)
 		{
 			int index = GetIndex(language);
-			return Objects[index] as Texture2D ?? (Objects[index] = (UnityEngine.Object) Resources.Load(Texts[index])) as Texture2D;
+			return Objects[index] as Texture2D ?? (Objects[index] = Resources.Load(Texts[index])) as Texture2D;
 		}
 
 		private AudioClip GetSound(Language language)
 		{
 			int index = GetIndex(language);
-			return Objects[index] as AudioClip ?? (Objects[index] = (UnityEngine.Object) Resources.Load(Texts[index])) as AudioClip;
+			return Objects[index] as AudioClip ?? (Objects[index] = Resources.Load(Texts[index])) as AudioClip;
 		}
 		
 		#endregion
@@ -516,7 +516,7 @@ public partial class LocalizationManager
 	
 	private string InnerGetStringResource(string identifier)
 	{
-		return GetResource(stringResources, identifier) ?? UNAVAILABLE_TEXT;;
+		return GetResource(stringResources, identifier) ?? UNAVAILABLE_TEXT;
 	}
 	
 	private Texture2D InnerGetTextureResource(string identifier)

@@ -77,9 +77,9 @@ public class PlayerGravityHandler : Script {
 		
 		if(collider.tag == "Slope" && slope != null) {
 			float t;
-			Vector3 stairsDistance = slope.StartPosition - slope.EndPosition;
+			Vector3 slopeDistance = slope.StartPosition - slope.EndPosition;
 			Vector3 playerDistance = Transform.position - slope.StartPosition;
-			t = playerDistance.magnitude / stairsDistance.magnitude;
+			t = playerDistance.magnitude / slopeDistance.magnitude;
 			
 			SetOrientationPerp(t);
 		}
@@ -98,7 +98,7 @@ public class PlayerGravityHandler : Script {
 			t = 0;
 		}
 		
-		Vector3 gravity = Vector3.Lerp(Vector3.down, slope.Gravity, Perp(t, 0.0f));
+		Vector3 gravity = Vector3.Lerp(Vector3.down, slope.Gravity, Perp(t, SLOPE_GRAVITY));
 		ChangeGravity(gravity);
 		
 		Quaternion addRotation = Quaternion.Lerp(Quaternion.identity, slope.Rotation, Perp(t, SLOPE_ROTATION));
@@ -106,7 +106,6 @@ public class PlayerGravityHandler : Script {
 	}
 	
 	public void Update() {
-		float time = Time.time / 10;
 	}
 	
 	static float Perp(float t, float p) {

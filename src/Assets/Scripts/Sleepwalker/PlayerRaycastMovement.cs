@@ -107,8 +107,7 @@ public class PlayerRaycastMovement : Script
 
     private void RotateRotationPlane()
     {
-        Vector3 pos = transform.position;
-        rotationPlane.position = pos;
+        rotationPlane.position = transform.position;
         rotationPlane.rotation = Quaternion.identity;
         rotationPlane.Rotate(AddedRotation.eulerAngles, Space.World);
     }
@@ -116,9 +115,9 @@ public class PlayerRaycastMovement : Script
     public bool MouseInMoveSafeZone()
     {
         Ray mouseRay = mainCamera.ScreenPointToRay(Input.mousePosition);
-        LayerMask layer = 1 << 30;
+        LayerMask layerMask = 1 << 30;
         RaycastHit hit;
-        if (Physics.Raycast(mouseRay, out hit, Mathf.Infinity, layer) && hit.collider.tag == "SafeZone")
+        if (Physics.Raycast(mouseRay, out hit, Mathf.Infinity, layerMask) && hit.collider.tag == "SafeZone")
         {
             return true;
         }

@@ -8,7 +8,7 @@ public class LevelInformation
 
 	#region Members and Properties
 	
-	private const string LEVEL_INFORMATTION = "LevelInformation";
+	private const string LEVEL_INFORMATION = "LevelInformation";
 	
 	private static List<LevelInformation> Levels = null;
 
@@ -58,10 +58,10 @@ public class LevelInformation
 	
 	private static void LoadInformation()
 	{
-		if(!PlayerPrefs.HasKey(LEVEL_INFORMATTION))
+		if(!PlayerPrefs.HasKey(LEVEL_INFORMATION))
 			Levels = GetEmptyLevels();
 		else
-			Levels = GetLevelsFromString(PlayerPrefs.GetString(LEVEL_INFORMATTION));
+			Levels = GetLevelsFromString(PlayerPrefs.GetString(LEVEL_INFORMATION));
 	}
 
 	private static List<LevelInformation> GetLevelsFromString(string value)
@@ -102,7 +102,7 @@ public class LevelInformation
 		if(Levels.Count > 0)
 			saving.Append(Levels[Levels.Count - 1]);
 		
-		PlayerPrefs.SetString(LEVEL_INFORMATTION, saving.ToString());
+		PlayerPrefs.SetString(LEVEL_INFORMATION, saving.ToString());
 		PlayerPrefs.Save();
 	}
 	
