@@ -28,17 +28,17 @@ public class MeshCombiner : Script
         // Combine the meshes of all children into one static mesh object
 
         MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>();
-        CombineInstance[] combine = new CombineInstance[meshFilters.Length];
+        CombineInstance[] combineInstances = new CombineInstance[meshFilters.Length];
 
         for (int i = 0; i < meshFilters.Length; i++)
         {
-            combine[i].mesh = meshFilters[i].sharedMesh;
-            combine[i].transform = meshFilters[i].transform.localToWorldMatrix;
+            combineInstances[i].mesh = meshFilters[i].sharedMesh;
+            combineInstances[i].transform = meshFilters[i].transform.localToWorldMatrix;
         }
 
         var meshFilter = meshObject.GetComponent<MeshFilter>();
         meshFilter.mesh = new Mesh();
-        meshFilter.mesh.CombineMeshes(combine);
+        meshFilter.mesh.CombineMeshes(combineInstances);
 
         meshObject.active = true;
 

@@ -7,7 +7,7 @@ public class PlayerAnimationHandler : MonoBehaviour
 
     private void Awake()
     {
-        playerAnimation = (Animation)GetComponentInChildren<Animation>();
+        playerAnimation = GetComponentInChildren<Animation>();
     }
 
     private void Start()

@@ -39,7 +39,7 @@ public class WorldMusicPlayer : Script
 
     private void CreateSecondaryAudio()
     {
-        secondaryAudioSource = (AudioSource)GameObject.AddComponent<AudioSource>();
+        secondaryAudioSource = GameObject.AddComponent<AudioSource>();
         secondaryAudioSource.clip = null;
         secondaryAudioSource.volume = 0;
         secondaryAudioSource.loop = primaryAudioSource.loop;

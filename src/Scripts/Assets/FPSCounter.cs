@@ -94,8 +94,7 @@ public class FPSCounter : Script
 
             if (draw)
             {
-                string format = string.Format("{0:F2} FPS, {1:F2} Average", fps, averageFps);
-                guiText.text = format;
+                guiText.text = string.Format("{0:F2} FPS, {1:F2} Average", fps, averageFps);
 
                 if (fps < 10)
                     guiText.material.color = Color.red;

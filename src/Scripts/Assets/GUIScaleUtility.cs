@@ -103,11 +103,11 @@ public static class GUIScaleUtility
     private static void UpdateGUIMatrix()
     {
         scaleMatrix = new Matrix4x4();
-        Vector3 temp = new Vector3();
-        temp.x = scaleFactor.x;
-        temp.y = scaleFactor.y;
-        temp.z = 1;
-        scaleMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, temp);
+        Vector3 scale = new Vector3();
+        scale.x = scaleFactor.x;
+        scale.y = scaleFactor.y;
+        scale.z = 1;
+        scaleMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, scale);
     }
 
     public static Vector2 GetVectorFromPercentage(Vector2 percentage)

@@ -112,8 +112,7 @@ public class LevelSelection
 
     public static World[] GetWorldNames()
     {
-        var names = WorldNames;
-        return names;
+        return WorldNames;
     }
 
     /// <summary>
@@ -206,7 +205,6 @@ public class LevelSelection
     {
         int? id = null;
         string name = null;
-        Level level = null;
         if (reader.NodeType != XmlNodeType.EndElement && reader.Name.ToUpper() == LEVEL)
         {
             while (reader.Read() && (reader.NodeType != XmlNodeType.EndElement || reader.Name.ToUpper() != LEVEL))
@@ -231,8 +229,7 @@ public class LevelSelection
             }
         }
 
-        level = new Level(id.Value, name);
-        return level;
+        return new Level(id.Value, name);
     }
 
     public static bool LoadLevel(int worldID, int levelID)

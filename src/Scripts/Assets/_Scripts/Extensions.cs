@@ -159,7 +159,6 @@ public static class Extensions
 
     public static Color ReplaceA(this Color color, float a)
     {
-        Color c = new Color(color.r, color.g, color.b, a);
-        return c;
+        return new Color(color.r, color.g, color.b, a);
     }
 }
