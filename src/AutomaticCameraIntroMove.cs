@@ -11,7 +11,7 @@ public class AutomaticCameraIntroMove : Script
 	public CameraPathNode node;
 	
 	private Vector3 startPosition;
-	private float i;
+	private float segmentProgress;
 	private Vector3 endPosition;
 	private bool done;
 	
@@ -40,7 +40,7 @@ public class AutomaticCameraIntroMove : Script
 		}
 		
 		Done = false;
-		i = 0;
+		segmentProgress = 0;
 	}
 	
 	private void Update ()
@@ -64,7 +64,7 @@ public class AutomaticCameraIntroMove : Script
 				node = node.nextNode;
 				startPosition = endPosition;
 				endPosition = node.Transform.position;
-				i = 0;
+				segmentProgress = 0;
 			}
 			else
 				Done = true;
@@ -73,10 +73,10 @@ public class AutomaticCameraIntroMove : Script
 	
 	private bool MoveCamera(Vector3 startPosition, Vector3 endPosition)
 	{
-		i += movementSpeed * Time.deltaTime;
-		float sigmoid = SigmoidLerp(0, 1, i);
+		segmentProgress += movementSpeed * Time.deltaTime;
+		float sigmoid = SigmoidLerp(0, 1, segmentProgress);
 		Transform.position = Vector3.Lerp(startPosition, endPosition, sigmoid);
-		return i >= 1;
+		return segmentProgress >= 1;
 	}
 	
 	private bool ZoomIn()

@@ -44,13 +44,13 @@ public class BedScript : Script {
 		
 		// Alter the distance based on the maxRadius
 		float radiusPart = (maxRadius - distance) / (maxRadius - minRadius);
-		float red = 1 - radiusPart;
+		float ambientFactor = 1 - radiusPart;
 		
 		// 1 = sleepwalker at bed, near max strengt.
 		// 0 = sleepwalker not at bed, min strength
 		float intensity = maxLightIntensity * radiusPart;
 		float lightSpotAngle = maxLightSpotAngle * radiusPart;
-		Color color = new Color(ambientColor.r * red, ambientColor.g * red, ambientColor.b * red, ambientColor.a);
+		Color color = new Color(ambientColor.r * ambientFactor, ambientColor.g * ambientFactor, ambientColor.b * ambientFactor, ambientColor.a);
 		
 		spotlight.intensity = intensity;
 		spotlight.spotAngle = lightSpotAngle;

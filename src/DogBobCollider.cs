@@ -15,14 +15,14 @@ public class DogBobCollider : Script
 		{
 			SleepwalkerState.SetState(SleepwalkerState.State.Dead);
 			
-			EventHandler<PlayBobAnimationEventArgs> handler1 = PlayBobAnimation;
-			if (handler1 != null) {
-				handler1(null, new PlayBobAnimationEventArgs(PlayBobAnimationEventArgs.AnimationType.DeathByDog));
+			EventHandler<PlayBobAnimationEventArgs> bobAnimationHandler = PlayBobAnimation;
+			if (bobAnimationHandler != null) {
+				bobAnimationHandler(null, new PlayBobAnimationEventArgs(PlayBobAnimationEventArgs.AnimationType.DeathByDog));
 			}
 			
-			EventHandler<PlayDogAnimationEventArgs> handler2 = PlayDogAnimation;
-			if (handler2 != null) {
-				handler2(null, new PlayDogAnimationEventArgs( PlayDogAnimationEventArgs.AnimationType.Barking));
+			EventHandler<PlayDogAnimationEventArgs> dogAnimationHandler = PlayDogAnimation;
+			if (dogAnimationHandler != null) {
+				dogAnimationHandler(null, new PlayDogAnimationEventArgs( PlayDogAnimationEventArgs.AnimationType.Barking));
 			}
 			
 			Audio.clip = wakeUpBobSounds[UnityEngine.Random.Range(0, wakeUpBobSounds.Length)];

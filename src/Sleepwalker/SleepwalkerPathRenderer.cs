@@ -114,7 +114,6 @@ public class SleepwalkerPathRenderer : Script {
 					else if ( colliderTag == "fanblower" ) {
 						FanBlower blower = obstacle.collider.transform.parent.GetComponent<FanBlower>();
 						
-						Vector3 newForward = forward * 1f;
 						BlowInformation blowInfo = blower.GetBlowInformation(obstacle.point, movement.entityHeight);
 						Vector3 s = blowInfo.BlowerStartPosition;
 						Vector3 e = blowInfo.BlowerEndPosition;

@@ -28,8 +28,8 @@ public class SlideUV : MonoBehaviour {
     }
 	
 	private void UpdateSpeed() {
-		float deltaTime = Time.time - startTime;
-		speed = Mathf.Clamp( minimumSpeed + deltaTime * acceleration ,  minimumSpeed , maximumSpeed  );
+		float elapsedTime = Time.time - startTime;
+		speed = Mathf.Clamp( minimumSpeed + elapsedTime * acceleration ,  minimumSpeed , maximumSpeed  );
 	}
 	
 	private void MoveTexture() {

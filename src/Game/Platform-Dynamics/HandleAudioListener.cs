@@ -20,7 +20,6 @@ public class HandleAudioListener : Script
 
 	private void UpdateListenerPosition()
 	{
-		Vector3 position = Transform.position;
-		listener.position = position;
+		listener.position = Transform.position;
 	}
 }

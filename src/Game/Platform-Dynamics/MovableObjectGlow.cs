@@ -19,10 +19,9 @@ public class MovableObjectGlow : Script
 
     void OnMouseOver()
     {
-        Color[] colors = originalColors;
         for (int i = 0; i < originalColors.Length; i++)
         {
-            renderers[i].material.color = colors[i] + new Color(lightStrength, lightStrength, lightStrength);
+            renderers[i].material.color = originalColors[i] + new Color(lightStrength, lightStrength, lightStrength);
         }
     }
 

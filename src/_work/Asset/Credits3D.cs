@@ -105,8 +105,8 @@ public class Credits3D : Script {
 			
 	}
 	
-	GameObject CreateText(GameObject gameObject, string text, float extraOffset = 0) {
-		GameObject value = Instantiate(gameObject, transform.position - new Vector3(0, currentOffset, 0), transform.rotation) as GameObject;
+	GameObject CreateText(GameObject prefab, string text, float extraOffset = 0) {
+		GameObject value = Instantiate(prefab, transform.position - new Vector3(0, currentOffset, 0), transform.rotation) as GameObject;
 		value.transform.parent = transform;
 		value.GetComponent<TextMesh>().text = text;
 		
