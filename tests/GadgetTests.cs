@@ -1,4 +1,4 @@
-// The level's gadgets (jobs 8, 11–17): each test builds the level layout with Bob placed and the gadget beside him.
+// The level's gadgets: each test builds the level layout with Bob placed and the gadget beside him.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Bob's own sounds (job 27): snores while he plays and the sound of what he bumps into.
+// Bob's own sounds: snores while he plays and the sound of what he bumps into.
 using UnityEngine;
 using Xunit;
 
